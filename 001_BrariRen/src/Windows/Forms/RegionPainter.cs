@@ -4,6 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Collections;
 using System.Globalization;
+using Resource = BrariRen.Windows.Forms.Res;
 
 namespace BrariRen.Windows.Forms
 {

@@ -1,0 +1,67 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
+using System.IO;
+using System.Windows.Forms;
+using BrariRen.Printing;
+using BrariRen.Windows.Forms;
+
+namespace BrariRen.Example
+{
+    /// <summary>
+    /// A small report window: once shown, it prints itself through a PrintChainManager to PNG
+    /// pages in the folder given on the command line (default: pages), then closes.
+    /// </summary>
+    public class ReportForm : Form
+    {
+        private readonly string folder;
+        private readonly RegionStyle banner = new RegionStyle();
+        private readonly PrintChainManager chain = new PrintChainManager();
+
+        public ReportForm(string folder)
+        {
+            this.folder = folder;
+            Text = "BrariRen example";
+
+            // Every page opens with a banner painted by RegionPainter.
+            banner.BackColor = Color.SteelBlue;
+            banner.FadeColor = Color.White;
+            banner.FillType = FillType.Horizontal;
+            banner.Border = BrariRen.Windows.Forms.BorderStyle.BorderVisible(Color.Navy, 2, DashStyle.Solid, CornerType.Round);
+            banner.Font = new Font("Arial", 16f, FontStyle.Bold);
+            banner.ForeColor = Color.Navy;
+            banner.TextAlignment = ContentAlignment.MiddleLeft;
+            banner.Margins.All = 12;
+            chain.PrintPage += PaintBanner;
+        }
+
+        private void PaintBanner(object sender, PrintPageEventArgs e)
+        {
+            Rectangle band = new Rectangle(e.MarginBounds.Left, e.PageBounds.Top + 20, e.MarginBounds.Width, e.MarginBounds.Top - 40);
+            using (RegionPainter painter = new RegionPainter(this, banner))
+            {
+                painter.PaintBackground(e.Graphics, true, band);
+                painter.PaintBorder(e.Graphics, true, band);
+                painter.PaintText(this, e.Graphics, true, RegionPainter.SubtractMargins(band, banner.Margins), "Quarterly report, page " + chain.PageNumber);
+            }
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            Directory.CreateDirectory(folder);
+            chain.PrintController = new FilePrintController(Path.Combine(folder, "page"), ImageFormat.Png);
+            chain.Print();
+            Console.WriteLine("Printed {0} page(s) to {1}", chain.PageNumber, Path.GetFullPath(folder));
+            Close();
+        }
+
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            Application.Run(new ReportForm(args.Length > 0 ? args[0] : "pages"));
+        }
+    }
+}
