@@ -12,7 +12,7 @@ namespace BrariRen.Windows.Forms
 	/// </summary>
 	[
 		Serializable,
-		TypeConverter( typeof( ColumnHeaderConverter ) ),
+		TypeConverter( typeof( Design.ColumnHeaderConverter ) ),
 		ToolboxItem( false ),
 		DesignTimeVisible( false ),
 		DefaultProperty( "Text" )

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
@@ -19,6 +20,8 @@ namespace BrariRen.Example
         private readonly string folder;
         private readonly RegionStyle banner = new RegionStyle();
         private readonly PrintChainManager chain = new PrintChainManager();
+        private readonly DataTable orders = new DataTable("Orders");
+        private readonly ListView customers = new ListView();
 
         public ReportForm(string folder)
         {
@@ -35,6 +38,32 @@ namespace BrariRen.Example
             banner.TextAlignment = ContentAlignment.MiddleLeft;
             banner.Margins.All = 12;
             chain.PrintPage += PaintBanner;
+
+            // The data the window shows: a table of orders and a list of customers.
+            orders.Columns.Add("Order", typeof(int));
+            orders.Columns.Add("Customer", typeof(string));
+            orders.Columns.Add("Amount", typeof(decimal));
+            for (int i = 1; i <= 30; i++)
+                orders.Rows.Add(1000 + i, "Customer " + (i % 7 + 1), 12.5m * i);
+            customers.View = View.Details;
+            customers.GridLines = true;
+            customers.Dock = DockStyle.Fill;
+            customers.Columns.Add("Name", 120);
+            customers.Columns.Add("City", 100);
+            customers.Columns.Add("Orders", 60, HorizontalAlignment.Right);
+            for (int i = 1; i <= 7; i++)
+                customers.Items.Add(new ListViewItem(new[] { "Customer " + i, i % 2 == 0 ? "Lisbon" : "Porto", (30 / 7 + (i <= 30 % 7 ? 1 : 0)).ToString() }));
+            Controls.Add(customers);
+
+            // The chain prints the orders, then the customers below them (the trial dialog shows
+            // when the first PrintAdapter is made).
+            PrintDataTable ordersPrint = new PrintDataTable();
+            ordersPrint.DataSource = orders;
+            PrintListView customersPrint = new PrintListView();
+            customersPrint.ListViewControl = customers;
+            chain.Documents.Add(ordersPrint);
+            chain.Documents.Add(customersPrint);
+            chain.Gap = 20;
         }
 
         private void PaintBanner(object sender, PrintPageEventArgs e)

@@ -44,7 +44,7 @@ namespace BrariRen.Tests
                     web.SelectedItem = Color.Red;
                     typeof(Control).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(web, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
-                });
+                }, form => form.GetType() == typeof(Form));
                 Ui.Click(ui, "btnDropdown");
 
                 Ui.Find<RadioButton>(ui, "rbCornerLarge").Checked = true;

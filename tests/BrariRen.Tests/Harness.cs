@@ -15,10 +15,10 @@ namespace BrariRen.Tests
     internal static class Ui
     {
         /// <summary>
-        /// Once a visible form of exactly type T is open, runs the action on it from a timer on this
-        /// thread, so it also runs inside a modal loop.
+        /// Once a visible form of type T (that passes the test, if given) is open, runs the action
+        /// on it from a timer on this thread, so it also runs inside a modal loop.
         /// </summary>
-        public static void WhenShown<T>(Action<T> action) where T : Form
+        public static void WhenShown<T>(Action<T> action, Predicate<T> which = null) where T : Form
         {
             Timer timer = new Timer();
             timer.Interval = 50;
@@ -27,7 +27,7 @@ namespace BrariRen.Tests
                 foreach (Form form in Application.OpenForms)
                 {
                     T found = form as T;
-                    if (form.GetType() == typeof(T) && found.Visible)
+                    if (found != null && found.Visible && (which == null || which(found)))
                     {
                         timer.Stop();
                         timer.Dispose();
@@ -52,13 +52,13 @@ namespace BrariRen.Tests
         /// <summary>
         /// Counts the pixels in the rectangle whose colour is close to the given one.
         /// </summary>
-        public static int Count(Bitmap bitmap, Rectangle area, Color color)
+        public static int Count(Bitmap bitmap, Rectangle area, Color color, int tolerance = 40)
         {
             int count = 0;
             area.Intersect(new Rectangle(Point.Empty, bitmap.Size));
             for (int y = area.Top; y < area.Bottom; y++)
                 for (int x = area.Left; x < area.Right; x++)
-                    if (Near(bitmap.GetPixel(x, y), color, 40))
+                    if (Near(bitmap.GetPixel(x, y), color, tolerance))
                         count++;
             return count;
         }

@@ -67,6 +67,16 @@ namespace BrariRen.Windows.Forms.Design
             return converted;
         }
 
+        public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
+        {
+            return TypeDescriptor.GetProperties(value, attributes);
+        }
+
+        public override bool GetPropertiesSupported(ITypeDescriptorContext context)
+        {
+            return true;
+        }
+
         #endregion [ Methods ]
     }
 }

@@ -517,7 +517,7 @@ namespace BrariRen.Windows.Forms.Design {
                 // The renderer is reset before each pass, so every preview render starts from the
                 // same state.
                 this.table.Reset();
-                this.table.Render(bitmapGraphics, this.panelPreview.ClientRectangle, outputRect, out rectIgnored, out _);
+                this.table.Draw(bitmapGraphics, this.panelPreview.ClientRectangle, outputRect, out rectIgnored, out _);
                 bitmapGraphics.Dispose();
                 this.redoRender = false;
             }

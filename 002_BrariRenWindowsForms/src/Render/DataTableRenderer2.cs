@@ -340,8 +340,8 @@ namespace BrariRen.Windows.Forms.Render
 				// remove the border from the initial positioning (we've already painted it)
 				rectBounds = cs.BorderStyles.SubtractBorders( rectBounds );
 
-                StringFormat sf = StringFormat.GenericDefault;
-                // Trimming and alignment are set on the object returned by GenericDefault.
+                StringFormat sf = new StringFormat( StringFormat.GenericDefault );
+                // Trimming and alignment are set on a copy, since GenericDefault is shared.
                 sf.Trimming = cs.StringTrimming;
                 sf.Alignment = CellStyle.ToStringAlignment( cs.TextAlignment );
 

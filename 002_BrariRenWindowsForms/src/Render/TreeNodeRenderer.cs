@@ -169,7 +169,7 @@ namespace BrariRen.Windows.Forms.Render
             if( nodeFont == null )
                 nodeFont = _treeNodeDefaultFont;
 				
-			StringFormat sf	= StringFormat.GenericDefault;
+			StringFormat sf	= new StringFormat( StringFormat.GenericDefault );
 			sf.LineAlignment = StringAlignment.Center;
 					
 			// The point moves to the item's vertical middle because the text is drawn centred on
