@@ -22,6 +22,7 @@ namespace BrariRen.Example
         private readonly PrintChainManager chain = new PrintChainManager();
         private readonly DataTable orders = new DataTable("Orders");
         private readonly ListView customers = new ListView();
+        private readonly TreeView cities = new TreeView();
 
         public ReportForm(string folder)
         {
@@ -54,15 +55,26 @@ namespace BrariRen.Example
             for (int i = 1; i <= 7; i++)
                 customers.Items.Add(new ListViewItem(new[] { "Customer " + i, i % 2 == 0 ? "Lisbon" : "Porto", (30 / 7 + (i <= 30 % 7 ? 1 : 0)).ToString() }));
             Controls.Add(customers);
+            foreach (ListViewItem item in customers.Items)
+            {
+                TreeNode[] city = cities.Nodes.Find(item.SubItems[1].Text, false);
+                TreeNode node = city.Length > 0 ? city[0] : cities.Nodes.Add(item.SubItems[1].Text, item.SubItems[1].Text);
+                node.Nodes.Add(item.Text);
+            }
+            cities.Dock = DockStyle.Left;
+            Controls.Add(cities);
 
-            // The chain prints the orders, then the customers below them (the trial dialog shows
+            // The chain prints the orders, the customers and their cities one below the other (the trial dialog shows
             // when the first PrintAdapter is made).
             PrintDataTable ordersPrint = new PrintDataTable();
             ordersPrint.DataSource = orders;
             PrintListView customersPrint = new PrintListView();
             customersPrint.ListViewControl = customers;
+            PrintTreeView citiesPrint = new PrintTreeView();
+            citiesPrint.TreeViewControl = cities;
             chain.Documents.Add(ordersPrint);
             chain.Documents.Add(customersPrint);
+            chain.Documents.Add(citiesPrint);
             chain.Gap = 20;
         }
 
