@@ -23,6 +23,7 @@ namespace BrariRen.Example
         private readonly DataTable orders = new DataTable("Orders");
         private readonly ListView customers = new ListView();
         private readonly TreeView cities = new TreeView();
+        private readonly RichTextBox notes = new RichTextBox();
 
         public ReportForm(string folder)
         {
@@ -63,8 +64,11 @@ namespace BrariRen.Example
             }
             cities.Dock = DockStyle.Left;
             Controls.Add(cities);
+            notes.Dock = DockStyle.Bottom;
+            Controls.Add(notes);
 
-            // The chain prints the orders, the customers and their cities one below the other (the trial dialog shows
+            // The chain prints the orders, the customers, their cities and the notes one below the
+            // other (the trial dialog shows
             // when the first PrintAdapter is made).
             PrintDataTable ordersPrint = new PrintDataTable();
             ordersPrint.DataSource = orders;
@@ -75,6 +79,9 @@ namespace BrariRen.Example
             chain.Documents.Add(ordersPrint);
             chain.Documents.Add(customersPrint);
             chain.Documents.Add(citiesPrint);
+            PrintRichTextBox notesPrint = new PrintRichTextBox();
+            notesPrint.RichTextBoxControl = notes;
+            chain.Documents.Add(notesPrint);
             chain.Gap = 20;
         }
 
@@ -92,6 +99,13 @@ namespace BrariRen.Example
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
+            // Mono drops a RichTextBox's formatting when its window is made, so the notes are
+            // written once it is shown.
+            notes.Text = "Notes. Orders from Porto grew this quarter; three invoices are still open.";
+            notes.Select(notes.Text.IndexOf("three"), 29);
+            notes.SelectionFont = new Font(notes.Font, FontStyle.Bold);
+            notes.SelectionColor = Color.Red;
+
             Directory.CreateDirectory(folder);
             chain.PrintController = new FilePrintController(Path.Combine(folder, "page"), ImageFormat.Png);
             chain.Print();
