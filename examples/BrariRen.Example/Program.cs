@@ -24,6 +24,7 @@ namespace BrariRen.Example
         private readonly ListView customers = new ListView();
         private readonly TreeView cities = new TreeView();
         private readonly RichTextBox notes = new RichTextBox();
+        private readonly Panel summary = new Panel();
 
         public ReportForm(string folder)
         {
@@ -66,10 +67,22 @@ namespace BrariRen.Example
             Controls.Add(cities);
             notes.Dock = DockStyle.Bottom;
             Controls.Add(notes);
+            Label total = new Label();
+            total.Text = "Orders this quarter: " + orders.Rows.Count;
+            total.AutoSize = true;
+            total.Location = new Point(8, 8);
+            summary.Controls.Add(total);
+            summary.Dock = DockStyle.Top;
+            summary.Height = 40;
+            Controls.Add(summary);
 
-            // The chain prints the orders, the customers, their cities and the notes one below the
-            // other (the trial dialog shows
+            // The chain prints the summary panel, the orders, the customers, their cities and the
+            // notes one below the other (the trial dialog shows
             // when the first PrintAdapter is made).
+            PrintForm summaryPrint = new PrintForm();
+            summaryPrint.BodyContainer = summary;
+            summaryPrint.SetBackColorWhilePrinting(summary, Color.LightYellow);
+            chain.Documents.Add(summaryPrint);
             PrintDataTable ordersPrint = new PrintDataTable();
             ordersPrint.DataSource = orders;
             PrintListView customersPrint = new PrintListView();

@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Drawing.Drawing2D;
+using d = BrariRen.Printing.PrintResources;
 
 namespace BrariRen.Printing
 {

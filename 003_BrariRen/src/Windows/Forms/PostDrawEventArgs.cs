@@ -5,6 +5,8 @@ using System.ComponentModel;
 
 namespace BrariRen.Windows.Forms
 {
+	public delegate void PostDrawEventHandler(object sender, PostDrawEventArgs e);
+
 	/// <summary>
 	/// Provides data for the PrintForm.PostDraw event.
 	/// </summary>

@@ -10,6 +10,7 @@ using System.Runtime.CompilerServices;
 using BrariRen.Printing;
 using BrariRen.Internals;
 using BrariRen.Licensing;
+using PrintPageCompleteEventHandler = BrariRen.Windows.Forms.PrintChainManager.PrintPageCompleteEventHandler;
 
 namespace BrariRen.Windows.Forms
 {

@@ -1,0 +1,214 @@
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+using BrariRen.Internals;
+using BrariRen.Printing;
+
+namespace BrariRen.Windows.Forms
+{
+    /// <summary>
+    /// PrintForm's printing engine. It draws a container with its top left corner at the origin
+    /// and its client area at its place inside, then the container's controls back to front at
+    /// their places, each through the print method adapter its type resolves to.
+    /// </summary>
+    internal class h
+    {
+        /// <summary>
+        /// The print method adapters.
+        /// </summary>
+        public PrintMethodManager ed = new PrintMethodManager();
+
+        /// <summary>
+        /// Whether images are interpolated when drawn scaled.
+        /// </summary>
+        public bool eb = true;
+
+        /// <summary>
+        /// Whether the container's borders and title bar are printed.
+        /// </summary>
+        public bool ec;
+
+        private VisibleWhilePrintingLookup visibleWhilePrinting;
+        private BackColorWhilePrintingLookup backColorWhilePrinting;
+        private k preDraw;
+        private m postDraw;
+        private int doEventFrequency;
+        private bool ignoreVisibilityErrors;
+        private int printed;
+
+        public h(VisibleWhilePrintingLookup visibleWhilePrinting, BackColorWhilePrintingLookup backColorWhilePrinting, k preDraw, m postDraw)
+        {
+            this.visibleWhilePrinting = visibleWhilePrinting;
+            this.backColorWhilePrinting = backColorWhilePrinting;
+            this.preDraw = preDraw;
+            this.postDraw = postDraw;
+        }
+
+        /// <summary>
+        /// Application.DoEvents runs after every so many controls printed; 0 means never.
+        /// </summary>
+        public int DoEventFrequency
+        {
+            get { return doEventFrequency; }
+            set { doEventFrequency = value; }
+        }
+
+        /// <summary>
+        /// Hidden controls are printed too, and the adapters are told to ignore their visibility.
+        /// </summary>
+        public bool IgnoreVisibilityErrors
+        {
+            get { return ignoreVisibilityErrors; }
+            set { ignoreVisibilityErrors = value; }
+        }
+
+        public void PrintChildren(Control container, PrintPageEventArgs e)
+        {
+            PrintChildren(container, e.Graphics);
+        }
+
+        public void PrintChildren(Control container, Graphics g)
+        {
+            GraphicsState state = g.Save();
+            g.InterpolationMode = eb ? InterpolationMode.HighQualityBicubic : InterpolationMode.NearestNeighbor;
+            printed = 0;
+            Print(container, g, true);
+            g.Restore(state);
+        }
+
+        /// <summary>
+        /// The offset of the control's client area from its top left corner.
+        /// </summary>
+        private static Point ClientOffset(Control control)
+        {
+            Point client = control.PointToScreen(Point.Empty);
+            Point outer = control.Parent != null ? control.Parent.PointToScreen(control.Location) : control.Location;
+            return new Point(client.X - outer.X, client.Y - outer.Y);
+        }
+
+        private void Print(Control control, Graphics g, bool container)
+        {
+            Rectangle bounds = new Rectangle(Point.Empty, control.Size);
+            Rectangle client = new Rectangle(ClientOffset(control), control.ClientSize);
+            GraphicsState state = g.Save();
+            if (container && !ec)
+            {
+                g.IntersectClip(client);
+            }
+
+            Color backColor = backColorWhilePrinting(control);
+            if (backColor != Color.Empty)
+            {
+                using (Brush brush = new SolidBrush(backColor))
+                    g.FillRectangle(brush, bounds);
+            }
+            try
+            {
+                PrintFlags flags = PrintFlags.PrintClientArea | PrintFlags.PrintParentBackground;
+                if (ignoreVisibilityErrors)
+                {
+                    flags |= PrintFlags.IgnoreVisibilityErrors;
+                }
+                IPrintMethodAdapter adapter = ed.GetPrintMethodForControl(control);
+                bool drawsChildren = ed.RequiresPrintChildren(adapter, control);
+                if (drawsChildren)
+                {
+                    flags |= PrintFlags.PrintChildren;
+                }
+
+                if (!ed.UserPrePrintViaMF(g, control, bounds, ignoreVisibilityErrors, preDraw))
+                {
+                    ed.PrintViaMF(g, control, bounds, ignoreVisibilityErrors, adapter, flags);
+                }
+
+                if (!drawsChildren)
+                {
+                    // Back to front: the last control in the collection is the bottom one.
+                    GraphicsState children = g.Save();
+                    g.IntersectClip(client);
+                    for (int i = control.Controls.Count - 1; i >= 0; i--)
+                    {
+                        Control child = control.Controls[i];
+                        if (!visibleWhilePrinting(child) || (!child.Visible && !ignoreVisibilityErrors))
+                        {
+                            continue;
+                        }
+                        GraphicsState childState = g.Save();
+                        g.TranslateTransform(client.X + child.Left, client.Y + child.Top);
+                        Print(child, g, false);
+                        g.Restore(childState);
+                    }
+                    g.Restore(children);
+                }
+
+                ed.UserPostPrintViaMF(g, control, bounds, ignoreVisibilityErrors, postDraw);
+            }
+            finally
+            {
+                g.Restore(state);
+            }
+
+            printed++;
+            if (doEventFrequency > 0 && printed % doEventFrequency == 0)
+            {
+                Application.DoEvents();
+            }
+        }
+        /// <summary>
+        /// Called before a control is drawn.
+        /// </summary>
+        public delegate void k(n e);
+
+        /// <summary>
+        /// Called after a control is drawn.
+        /// </summary>
+        public delegate void m(o e);
+
+        /// <summary>
+        /// Drawing arguments before a control (ee) is drawn; a handler that draws the control
+        /// itself sets OwnerDrawn.
+        /// </summary>
+        public class n : DrawItemEventArgs
+        {
+            private Control control;
+            private bool ownerDrawn;
+
+            public n(Control control, DrawItemEventArgs e)
+                : base(e.Graphics, e.Font, e.Bounds, e.Index, e.State, e.ForeColor, e.BackColor)
+            {
+                this.control = control;
+            }
+
+            public Control ee
+            {
+                get { return control; }
+            }
+
+            public bool OwnerDrawn
+            {
+                get { return ownerDrawn; }
+                set { ownerDrawn = value; }
+            }
+        }
+
+        /// <summary>
+        /// Drawing arguments after a control (ef) is drawn.
+        /// </summary>
+        public class o : DrawItemEventArgs
+        {
+            private Control control;
+
+            public o(Control control, DrawItemEventArgs e)
+                : base(e.Graphics, e.Font, e.Bounds, e.Index, e.State, e.ForeColor, e.BackColor)
+            {
+                this.control = control;
+            }
+
+            public Control ef
+            {
+                get { return control; }
+            }
+        }
+    }
+}
