@@ -106,8 +106,8 @@ namespace BrariRen.Tests
                 using (Bitmap page = new Bitmap(stem + "1.Png"))
                 {
                     Near(new Rectangle(100, 100, 627, 470), Extent(page, Color.Yellow));
-                    Rectangle header = Extent(page, Color.LightBlue);
-                    Assert.True(header.Height > 0 && header.Bottom <= 100, "header above the margins: " + header);
+                    // The header, at the body's zoom, sits right above the top margin.
+                    Near(new Rectangle(100, 78, 470, 21), Extent(page, Color.LightBlue));
                     Rectangle footer = Extent(page, Color.Green);
                     Assert.True(footer.Height > 0 && footer.Top >= 1069, "footer below the margins: " + footer);
                 }

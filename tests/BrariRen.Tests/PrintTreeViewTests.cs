@@ -107,18 +107,22 @@ namespace BrariRen.Tests
             PrintChainManager chain = new PrintChainManager();
             chain.Documents.Add(table);
             chain.Documents.Add(print);
+            chain.Gap = 20;
             string stem = PrintDataTableTests.Print(chain);
 
             Assert.Equal(2, PrintDataTableTests.Pages(stem));
             int top;
             using (Bitmap bitmap = new Bitmap(10, 10))
             using (Graphics g = Graphics.FromImage(bitmap))
-                top = 100 + table.Measure(g).Height;
+                top = 100 + table.Measure(g).Height + chain.Gap;
             using (Bitmap page = new Bitmap(stem + "1.Png"))
             {
-                // Right below the table, the tree's border opens and its first node follows.
+                // Gap below the table, the tree's border opens and its first node follows; the
+                // border closes at the bottom margin.
                 Assert.True(Ui.Count(page, new Rectangle(450, top - 1, 100, 3), Color.Black, 10) >= 100, "tree border");
                 Assert.True(Ui.Ink(page, new Rectangle(101, top + 2, 20, 20)) > 10, "first node");
+                Assert.True(Ui.Count(page, new Rectangle(450, 1067, 100, 3), Color.Black, 10) >= 100, "border at the bottom margin");
+                Assert.Equal(0, Ui.Ink(page, new Rectangle(450, 1072, 100, 40)));
             }
         }
     }

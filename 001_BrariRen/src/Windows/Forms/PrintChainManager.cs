@@ -327,7 +327,7 @@ namespace BrariRen.Windows.Forms
 							Rectangle bounds = new Rectangle(e.MarginBounds.Left,
 											marginBounds.Bottom + this.Gap,
 											e.MarginBounds.Width,
-											e.MarginBounds.Height - height);
+											e.MarginBounds.Height - height - this.Gap);
 							height += this.Gap;
 							// Cleared so the result reflects only this document's call.
 							e.HasMorePages = false;

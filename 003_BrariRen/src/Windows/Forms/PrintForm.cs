@@ -897,9 +897,9 @@ namespace BrariRen.Windows.Forms
 			{
 				// A header shorter than its band is pushed down to sit just above the top margin,
 				// leaving a one unit gap.
-				if (usedHeight < drawRectangle.Height)
+				if (Round(usedHeight * scale) < drawRectangle.Height)
 				{
-					e.Graphics.TranslateTransform(0, drawRectangle.Height - usedHeight - 1);
+					e.Graphics.TranslateTransform(0, drawRectangle.Height - Round(usedHeight * scale) - 1);
 				}
 			}
 
