@@ -44,6 +44,9 @@ namespace BrariRen.Tests
                 grid.DataSource = PrintDataTableTests.Orders(3);
                 Body.Controls.Add(grid);
                 Body.Controls.Add(Named(new Label(), "total", 10, 400));
+                PrintableBox stamp = (PrintableBox)Named(new PrintableBox(), "stamp", 1000, 700);
+                stamp.Size = new Size(100, 100);
+                Body.Controls.Add(stamp);
                 Window.Controls.AddRange(new Control[] { Body, Header, Footer });
                 Window.Show();
 
@@ -106,6 +109,8 @@ namespace BrariRen.Tests
                 using (Bitmap page = new Bitmap(stem + "1.Png"))
                 {
                     Near(new Rectangle(100, 100, 627, 470), Extent(page, Color.Yellow));
+                    // The control that prints itself draws straight onto the page.
+                    Near(new Rectangle(100 + 523, 100 + 366, 52, 52), Extent(page, Color.Magenta));
                     // The header, at the body's zoom, sits right above the top margin.
                     Near(new Rectangle(100, 78, 470, 21), Extent(page, Color.LightBlue));
                     Rectangle footer = Extent(page, Color.Green);
@@ -145,7 +150,7 @@ namespace BrariRen.Tests
 
                 PrintDataTableTests.Print(report.Print);
 
-                string[] body = { "pre body", "pre total", "post total", "pre orders", "post orders", "pre date", "post date",
+                string[] body = { "pre body", "pre stamp", "post stamp", "pre total", "post total", "pre orders", "post orders", "pre date", "post date",
                     "pre city", "post city", "pre name", "post name", "pre nameLabel", "post nameLabel", "post body" };
                 Assert.Equal(body, events.GetRange(4, body.Length).ToArray());
                 Assert.Equal(new[] { "pre header", "pre title", "post title", "post header" }, events.GetRange(0, 4).ToArray());

@@ -26,10 +26,18 @@ namespace BrariRen.Tests
         }
     }
 
+    /// <summary>
+    /// Prints itself as a magenta square.
+    /// </summary>
     internal class PrintableBox : Control, IPrintableControl
     {
         public void PrintBackground(Graphics graphics, Point location) { }
-        public void Print(Graphics graphics, Point location, bool printChildren) { }
+
+        public void Print(Graphics graphics, Point location, bool printChildren)
+        {
+            graphics.FillRectangle(Brushes.Magenta, new Rectangle(location, Size));
+        }
+
         public bool VisibleOnPrintout { get { return true; } set { } }
     }
 

@@ -4,12 +4,16 @@ using System.Windows.Forms;
 namespace BrariRen.Printing
 {
     /// <summary>
-    /// Prints a control that implements IPrintableControl through that interface.
+    /// Prints a control that implements IPrintableControl through that interface: the control
+    /// is called back to draw itself on the page.
     /// </summary>
     public class PrintMethodPrintableControl : PrintMethodBase
     {
         protected override void InitializeKnownTypes()
         {
+            this.SupportedOptionsMapper.DefaultSupportedOptions = PrintMethodOptions.CanPrintVisualStyle
+                | PrintMethodOptions.CanPrintNonVisualStyle
+                | PrintMethodOptions.SupportsContainerPrintCallback;
             this.AddSupportedType(typeof(IPrintableControl));
         }
 

@@ -119,7 +119,16 @@ namespace BrariRen.Windows.Forms
 
                 if (!ed.UserPrePrintViaMF(g, control, bounds, ignoreVisibilityErrors, preDraw))
                 {
-                    ed.PrintViaMF(g, control, bounds, ignoreVisibilityErrors, adapter, flags);
+                    // A control that prints itself (through a container callback) draws straight
+                    // onto the page; any other goes through a metafile.
+                    if (ed.RequiresContainerPrintCallback(adapter, control))
+                    {
+                        ed.PrintDirect(control, g, adapter, flags);
+                    }
+                    else
+                    {
+                        ed.PrintViaMF(g, control, bounds, ignoreVisibilityErrors, adapter, flags);
+                    }
                 }
 
                 if (!drawsChildren)
