@@ -129,6 +129,59 @@ namespace BrariRen.Tests
         }
 
         [Fact]
+        public void AScrollingBodyPrintsItsWholeAreaScrolledOrNot()
+        {
+            using (Form window = new Form())
+            {
+                Panel body = new Panel();
+                body.Size = new Size(300, 200);
+                body.AutoScroll = true;
+                body.Controls.Add(new PrintableBox { Bounds = new Rectangle(10, 0, 100, 60) });
+                body.Controls.Add(new PrintableBox { Bounds = new Rectangle(10, 420, 100, 60) });
+                window.Controls.Add(body);
+                window.Show();
+                PrintForm print = new PrintForm();
+                print.BodyContainer = body;
+                print.SetBackColorWhilePrinting(body, Color.Yellow);
+
+                foreach (int scrolled in new[] { 0, 150 })
+                {
+                    body.AutoScrollPosition = new Point(0, scrolled);
+                    string stem = PrintDataTableTests.Print(print);
+                    // The 480 tall content fits the 969 high margins.
+                    float zoom = print.AutoZoom;
+                    Assert.Equal(969f / 480f, zoom, 2);
+                    using (Bitmap page = new Bitmap(stem + "1.Png"))
+                    {
+                        Rectangle boxes = Extent(page, Color.Magenta), yellow = Extent(page, Color.Yellow);
+                        Near(new Rectangle(boxes.Left, 100, (int)(100 * zoom), 969), boxes);
+                        Assert.Equal(100, yellow.Top);
+                        Assert.True(Math.Abs(1069 - yellow.Bottom) <= 2, "yellow " + yellow);
+                        Assert.True(Ui.Count(page, new Rectangle(boxes.Left, 100 + (int)(60 * zoom) + 2, boxes.Width, 100), Color.Yellow, 10) > 0);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void AControlWearsItsPrintColourOnlyWhilePrinted()
+        {
+            using (Report report = new Report())
+            {
+                Control stamp = report.Body.Controls["stamp"];
+                report.Print.SetBackColorWhilePrinting(stamp, Color.Orange);
+                string stem = PrintDataTableTests.Print(report.Print);
+                using (Bitmap page = new Bitmap(stem + "1.Png"))
+                {
+                    Near(new Rectangle(100 + 523, 100 + 366, 52, 52), Extent(page, Color.Orange));
+                    Assert.Equal(Rectangle.Empty, Extent(page, Color.Magenta));
+                }
+                Assert.Equal(Color.Magenta, stamp.BackColor);
+                Assert.Equal(SystemColors.Control, report.Body.BackColor);
+            }
+        }
+
+        [Fact]
         public void PreDrawAndPostDrawFollowEveryPrintedControl()
         {
             using (Report report = new Report())

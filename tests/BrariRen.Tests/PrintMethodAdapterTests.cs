@@ -27,15 +27,21 @@ namespace BrariRen.Tests
     }
 
     /// <summary>
-    /// Prints itself as a magenta square.
+    /// Prints itself as a square in its BackColor, magenta.
     /// </summary>
     internal class PrintableBox : Control, IPrintableControl
     {
+        public PrintableBox()
+        {
+            BackColor = Color.Magenta;
+        }
+
         public void PrintBackground(Graphics graphics, Point location) { }
 
         public void Print(Graphics graphics, Point location, bool printChildren)
         {
-            graphics.FillRectangle(Brushes.Magenta, new Rectangle(location, Size));
+            using (Brush brush = new SolidBrush(BackColor))
+                graphics.FillRectangle(brush, new Rectangle(location, Size));
         }
 
         public bool VisibleOnPrintout { get { return true; } set { } }

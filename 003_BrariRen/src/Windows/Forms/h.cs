@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
@@ -91,17 +92,33 @@ namespace BrariRen.Windows.Forms
         {
             Rectangle bounds = new Rectangle(Point.Empty, control.Size);
             Rectangle client = new Rectangle(ClientOffset(control), control.ClientSize);
+            // Of a scrolling container PrintForm fits its whole scrollable area, shifted back by
+            // the scroll position: that area is clipped and filled, not just the visible part.
+            Rectangle area = client, fill = bounds;
+            ScrollableControl scrolling = control as ScrollableControl;
+            if (container && !ec && scrolling != null && scrolling.AutoScroll)
+            {
+                area = scrolling.DisplayRectangle;
+                area.Offset(client.Location);
+                fill = area;
+            }
             GraphicsState state = g.Save();
             if (container && !ec)
             {
-                g.IntersectClip(client);
+                g.IntersectClip(area);
             }
 
+            // The print colour is filled, and the control wears it while its print method draws;
+            // its own colour, or none, is put back before its children print.
             Color backColor = backColorWhilePrinting(control);
+            PropertyDescriptor backColorProperty = TypeDescriptor.GetProperties(control)["BackColor"];
+            bool ownBackColor = backColorProperty.ShouldSerializeValue(control);
+            Color screenBackColor = control.BackColor;
             if (backColor != Color.Empty)
             {
                 using (Brush brush = new SolidBrush(backColor))
-                    g.FillRectangle(brush, bounds);
+                    g.FillRectangle(brush, fill);
+                control.BackColor = backColor;
             }
             try
             {
@@ -130,12 +147,16 @@ namespace BrariRen.Windows.Forms
                         ed.PrintViaMF(g, control, bounds, ignoreVisibilityErrors, adapter, flags);
                     }
                 }
+                if (backColor != Color.Empty)
+                {
+                    if (ownBackColor) control.BackColor = screenBackColor; else backColorProperty.ResetValue(control);
+                }
 
                 if (!drawsChildren)
                 {
                     // Back to front: the last control in the collection is the bottom one.
                     GraphicsState children = g.Save();
-                    g.IntersectClip(client);
+                    g.IntersectClip(area);
                     for (int i = control.Controls.Count - 1; i >= 0; i--)
                     {
                         Control child = control.Controls[i];
