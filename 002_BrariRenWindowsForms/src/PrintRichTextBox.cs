@@ -137,6 +137,9 @@ namespace BrariRen.Windows.Forms
 			// The border is drawn after the content so it sits on top of it.
 			rp.DrawBorder(g, true, margins, this.BorderStyles);
 			rp.Dispose();
+			// The border encloses the whole rectangle, so all of it counts as used.
+			if( this.BorderStyles.HasVisibleBorder )
+				rused = margins;
 
 			// Print Trial Version
 			GraphicsState gs		= g.Save();

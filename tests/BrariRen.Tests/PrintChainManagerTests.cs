@@ -47,5 +47,40 @@ namespace BrariRen.Tests
             using (Bitmap page = new Bitmap(stem + "2.Png"))
                 Assert.True(Ui.Near(page.GetPixel(130, 104), SystemColors.Control, 5), "the ListView header opens page 2");
         }
+
+        [Fact]
+        public void WithNoRoomForTheGapOrTheHeaderTheNextDocumentStartsOnTheNextPage()
+        {
+            PrintDataTable table = PrintDataTableTests.NewPrintDataTable(null);
+            table.DataSource = PrintDataTableTests.Orders(30);
+            table.TableStyle = PrintDataTableTests.Striped();
+            PrintRichTextBox notes = PrintRichTextBoxTests.NewPrintRichTextBox();
+            notes.RichTextBoxControl = PrintRichTextBoxTests.Letter(1);
+            PrintListView list = PrintListViewTests.NewPrintListView();
+            list.ListViewControl = PrintListViewTests.Orders();
+            int tableBottom;
+            using (Bitmap bitmap = new Bitmap(10, 10))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                tableBottom = 100 + table.Measure(g).Height;
+            PrintChainManager chain = new PrintChainManager();
+            // The rows end 36 above the bottom margin.
+            chain.DefaultPageSettings.Margins = new System.Drawing.Printing.Margins(100, 100, 100, 1169 - tableBottom - 36);
+            chain.Documents.Add(table);
+
+            // Less than the Gap is left for the notes; then more, but too little for the
+            // ListView's header.
+            foreach (PrintAdapter next in new PrintAdapter[] { notes, list })
+            {
+                chain.Documents.Add(next);
+                chain.Gap = next == notes ? 40 : 26;
+                string stem = PrintDataTableTests.Print(chain);
+                using (Bitmap page = new Bitmap(stem + "1.Png"))
+                    Assert.Equal(0, Ui.Ink(page, new Rectangle(0, tableBottom + 2, 827, 1169 - tableBottom - 2)));
+                using (Bitmap page = new Bitmap(stem + "2.Png"))
+                    Assert.True(next == notes ? Ui.Count(page, new Rectangle(450, 99, 100, 3), Color.Black, 10) >= 100
+                        : Ui.Near(page.GetPixel(130, 104), SystemColors.Control, 5), "the next document opens page 2");
+                chain.Documents.Remove(next);
+            }
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace BrariRen.Tests
 {
     public class PrintRichTextBoxTests
     {
-        private static PrintRichTextBox NewPrintRichTextBox()
+        internal static PrintRichTextBox NewPrintRichTextBox()
         {
             using (new TrialDialogs())
                 return new PrintRichTextBox();
@@ -25,7 +25,7 @@ namespace BrariRen.Tests
         /// <summary>
         /// Paragraphs with a bold, an italic, a larger and a red run; the last words are blue.
         /// </summary>
-        private static RichTextBox Letter(int paragraphs)
+        internal static RichTextBox Letter(int paragraphs)
         {
             RichTextBox box = new RichTextBox();
             box.Font = new Font("Arial", 11f);
@@ -102,6 +102,49 @@ namespace BrariRen.Tests
             }
             using (Bitmap page = new Bitmap(stem + "2.Png"))
                 Assert.True(Ui.Count(page, new Rectangle(102, 102, 623, 965), Color.Blue, 60) > 100, "the rest on page 2");
+        }
+
+        [Fact]
+        public void AnEmptyBoxInAChainLeavesTheNextDocumentOffTheEarlierOnes()
+        {
+            PrintRichTextBox print = NewPrintRichTextBox();
+            print.RichTextBoxControl = new RichTextBox();
+            PrintChainManager chain = new PrintChainManager();
+            for (int i = 0; i < 2; i++)
+            {
+                PrintDataTable table = PrintDataTableTests.NewPrintDataTable(null);
+                table.DataSource = PrintDataTableTests.Orders(5);
+                table.TableStyle = PrintDataTableTests.Striped();
+                chain.Documents.Add(table);
+            }
+            chain.Documents.Insert(1, print);
+            chain.Gap = 30;
+            string stem = PrintDataTableTests.Print(chain);
+
+            Assert.Equal(2, PrintDataTableTests.Pages(stem));
+            using (Bitmap page = new Bitmap(stem + "1.Png"))
+                Assert.Equal(0, Ui.Ink(page, new Rectangle(0, 0, 827, 99)));
+            using (Bitmap page = new Bitmap(stem + "2.Png"))
+                Assert.True(Ui.Near(page.GetPixel(130, 104), Color.Navy, 5), "the second table opens page 2");
+        }
+
+        [Fact]
+        public void AWordWiderThanTheLineGoesOnOnTheNextLine()
+        {
+            PrintRichTextBox print = NewPrintRichTextBox();
+            RichTextBox box = new RichTextBox();
+            box.Font = new Font("Arial", 20f);
+            box.Text = "ABCDEFGHIJKLMNOPQRSTUVWXYZABCDEFGHIJKLMNOPQRSTUVWXYZA";
+            print.RichTextBoxControl = box;
+            string stem = PrintDataTableTests.Print(print);
+
+            using (Bitmap page = new Bitmap(stem + "1.Png"))
+            {
+                int line = (int)Math.Ceiling(box.Font.GetHeight(100f));
+                Assert.True(Ui.Ink(page, new Rectangle(600, 102, 120, line)) > 100, "the first line is full");
+                Assert.True(Ui.Ink(page, new Rectangle(102, 102 + line, 200, line)) > 100, "the rest on the second line");
+                Assert.Equal(0, Ui.Ink(page, new Rectangle(102, 102 + 2 * line, 620, line)));
+            }
         }
     }
 }

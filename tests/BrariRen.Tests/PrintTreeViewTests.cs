@@ -51,6 +51,8 @@ namespace BrariRen.Tests
             using (Bitmap bitmap = new Bitmap(827, 1169))
             using (Graphics g = Graphics.FromImage(bitmap))
             {
+                // Without a border the rectangle used ends below the last node.
+                print.BorderStyles = BrariRen.Windows.Forms.BorderStyle.BorderNone();
                 Rectangle used;
                 bool more;
                 print.Draw(true, g, new Rectangle(0, 0, 827, 5000), new Rectangle(0, 0, 827, 5000), out used, out more);
@@ -123,6 +125,34 @@ namespace BrariRen.Tests
                 Assert.True(Ui.Ink(page, new Rectangle(101, top + 2, 20, 20)) > 10, "first node");
                 Assert.True(Ui.Count(page, new Rectangle(450, 1067, 100, 3), Color.Black, 10) >= 100, "border at the bottom margin");
                 Assert.Equal(0, Ui.Ink(page, new Rectangle(450, 1072, 100, 40)));
+            }
+        }
+
+        [Fact]
+        public void ADocumentChainedAfterATreeOrNotesStartsBelowTheirBorder()
+        {
+            PrintTreeView print = NewPrintTreeView();
+            print.TreeViewControl = Offices();
+            print.PrintTreeExpanded = false;
+            PrintRichTextBox notes = PrintRichTextBoxTests.NewPrintRichTextBox();
+            notes.RichTextBoxControl = PrintRichTextBoxTests.Letter(1);
+            PrintDataTable table = PrintDataTableTests.NewPrintDataTable(null);
+            table.DataSource = PrintDataTableTests.Orders(5);
+            table.TableStyle = PrintDataTableTests.Striped();
+            PrintChainManager chain = new PrintChainManager();
+            chain.Documents.Add(print);
+            chain.Documents.Add(notes);
+            chain.Documents.Add(table);
+            string stem = PrintDataTableTests.Print(chain);
+
+            // Each frame reaches the bottom margin: the notes, then the table, start a new page.
+            Assert.Equal(3, PrintDataTableTests.Pages(stem));
+            using (Bitmap page = new Bitmap(stem + "1.Png"))
+                Assert.Equal(0, Ui.Count(page, new Rectangle(102, 700, 623, 366), Color.Red, 60));
+            using (Bitmap page = new Bitmap(stem + "2.Png"))
+            {
+                Assert.True(Ui.Count(page, new Rectangle(450, 99, 100, 3), Color.Black, 10) >= 100, "the notes' border opens page 2");
+                Assert.True(Ui.Count(page, new Rectangle(102, 102, 623, 300), Color.Red, 60) > 50, "the notes' red run");
             }
         }
     }

@@ -250,7 +250,9 @@ namespace BrariRen.Windows.Forms.Render
 			hasMorePages = _currentRow < RowCount;
 			if( !hasMorePages )
 				_bounds.Height = Math.Min( _bounds.Height, _pageNumber + bottomBorder );
-			cells.EndTable();
+			// When neither the header nor a row fitted, nothing is drawn on this page.
+			if( rowOnPage > 0 || !hasMorePages || (!FirstRowStyle().Hidden && _pageNumber < _bounds.Height) )
+				cells.EndTable();
 			rectangleUsed = _bounds;
 		}
 

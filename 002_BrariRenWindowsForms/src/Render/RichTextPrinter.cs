@@ -120,7 +120,7 @@ namespace BrariRen.Windows.Forms.Render
 
 		/// <summary>
 		/// Breaks the text from the current position into lines no wider than width, breaking
-		/// after spaces and at line ends.
+		/// after spaces, at line ends and inside words wider than a line.
 		/// </summary>
 		private ArrayList Layout( Graphics g, int width )
 		{
@@ -155,6 +155,14 @@ namespace BrariRen.Windows.Forms.Render
 					FinishLine( g, lines, line, i );
 					line = new Line();
 					x = 0;
+				}
+				// A word wider than the line is broken where the line is full; the rest goes on
+				// the next line.
+				while( wordWidth > width && end - i > 1 )
+				{
+					end--;
+					word = text.Substring( i, end - i );
+					wordWidth = g.MeasureString( word.TrimEnd( ' ' ), font, PointF.Empty, Measuring ).Width;
 				}
 
 				Piece piece = new Piece();

@@ -320,9 +320,9 @@ namespace BrariRen.Windows.Forms
 				{
 					if (this.flowDocuments)
 					{
-						// Space remains, so the next document draws below the last one, one Gap
-						// lower, in the unused height.
-						if (height < e.MarginBounds.Height)
+						// Space remains past the Gap, so the next document draws below the last
+						// one, one Gap lower, in the unused height.
+						if (height + this.Gap < e.MarginBounds.Height)
 						{
 							Rectangle bounds = new Rectangle(e.MarginBounds.Left,
 											marginBounds.Bottom + this.Gap,
@@ -332,7 +332,9 @@ namespace BrariRen.Windows.Forms
 							// Cleared so the result reflects only this document's call.
 							e.HasMorePages = false;
 							OnChainPrintingPage(System.EventArgs.Empty);
-							marginBounds = this.activeDocument.ChainPrintPage(e, bounds);
+							newBounds = this.activeDocument.ChainPrintPage(e, bounds);
+							// As for the first document, an empty rectangle means all of bounds is used.
+							marginBounds = newBounds != System.Drawing.Rectangle.Empty ? newBounds : bounds;
 							height += marginBounds.Height;
 							if (e.HasMorePages)
 							{
