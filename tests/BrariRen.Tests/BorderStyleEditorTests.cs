@@ -84,5 +84,40 @@ namespace BrariRen.Tests
             Assert.Same(original, result);
             Assert.True(original.TopLine.Visible);
         }
+
+        [Fact]
+        public void EscapeOrLosingTheFocusClosesTheColourDropDownAndKeepsTheColour()
+        {
+            BorderStyle original = BorderStyle.BorderVisible(Color.Blue, 1, DashStyle.Solid, CornerType.Normal);
+            string left = "";
+            object result = Edit(original, ui =>
+            {
+                foreach (bool escape in new[] { true, false })
+                {
+                    Ui.WhenShown<Form>(dropDown =>
+                    {
+                        // Escape pressed in the colour list, or the focus moving to the dialog.
+                        Control web = ((TabControl)dropDown.Controls[0]).TabPages[1].Controls[0];
+                        if (escape)
+                            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                                .Invoke(web, new object[] { Message.Create(web.Handle, 0x100, (IntPtr)Keys.Escape, IntPtr.Zero) });
+                        else
+                            typeof(Form).GetMethod("OnDeactivate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dropDown, new object[] { EventArgs.Empty });
+                        Application.DoEvents();
+                        if (dropDown.Visible)
+                        {
+                            left += escape ? "escape " : "focus ";
+                            dropDown.Close();
+                        }
+                    }, form => form.GetType() == typeof(Form));
+                    Ui.Click(ui, "btnDropdown");
+                }
+                Ui.Click(ui, "button1");
+            });
+
+            Assert.Equal("", left);
+            foreach (LineStyle side in Assert.IsType<BorderStyle>(result).GetSides())
+                Assert.Equal(Color.Blue.ToArgb(), side.Color.ToArgb());
+        }
     }
 }

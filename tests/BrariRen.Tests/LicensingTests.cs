@@ -63,13 +63,41 @@ namespace BrariRen.Tests
         [Fact]
         public void AfterThirtyDaysTheTrialHasExpired()
         {
-            using (TrialDialogs.FirstUse(PrintAdaptersCode, DateTime.Now.AddDays(-31)))
+            using (TrialDialogs.FirstUse(PrintAdaptersCode, DateTime.UtcNow.AddDays(-31)))
             using (TrialDialogs dialogs = new TrialDialogs())
             {
                 LicenseException e = Assert.Throws<LicenseException>(() => LicenseManager.Validate(typeof(PrintAdapter), new object()));
                 Assert.Equal(typeof(PrintAdapter), e.LicensedType);
                 Assert.Equal(new[] { true }, dialogs.Expired.ToArray());
             }
+        }
+
+        [Fact]
+        public void OnlyRealTimeCountsAcrossTimeZones()
+        {
+            // First used in Tokyo, then used in New York, 14 hours behind on the clock.
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            using (TrialDialogs.FirstUse(PrintAdaptersCode, null))
+            using (new TrialDialogs())
+            {
+                try
+                {
+                    SetZone("Asia/Tokyo");
+                    LicenseManager.Validate(typeof(PrintAdapter), new object());
+                    SetZone("America/New_York");
+                    Assert.Equal("PrintAdapters Trial Version", LicenseManager.Validate(typeof(PrintAdapter), new object()).LicenseKey);
+                }
+                finally
+                {
+                    SetZone(zone);
+                }
+            }
+        }
+
+        private static void SetZone(string zone)
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
         }
     }
 }

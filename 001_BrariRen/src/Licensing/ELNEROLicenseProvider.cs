@@ -8,7 +8,8 @@ namespace BrariRen.Licensing
 {
 	/// <summary>
 	/// Licenses a product. A full version is always licensed. A trial runs for 30 days from its
-	/// first use by the current user on this machine, kept per product code in the registry; while
+	/// first use by the current user on this machine, kept per product code in the registry in
+	/// UTC, so that only real elapsed time counts; while
 	/// days remain, the trial dialog shows once per process, and once they are over it shows as
 	/// expired and no license is given.
 	/// </summary>
@@ -40,7 +41,7 @@ namespace BrariRen.Licensing
 				return new ELNEROLicense(this.GetLicensedProductName());
 
 			DateTime firstUse = this.GetFirstUse();
-			TimeSpan used = DateTime.Now - firstUse;
+			TimeSpan used = DateTime.UtcNow - firstUse;
 			int daysLeft = TrialDays - (int)used.TotalDays;
 			if (used >= TimeSpan.Zero && daysLeft > 0)
 			{
@@ -83,7 +84,7 @@ namespace BrariRen.Licensing
 				object stored = key.GetValue(name);
 				if (stored == null)
 				{
-					DateTime now = DateTime.Now;
+					DateTime now = DateTime.UtcNow;
 					key.SetValue(name, now.Ticks.ToString(CultureInfo.InvariantCulture));
 					return now;
 				}

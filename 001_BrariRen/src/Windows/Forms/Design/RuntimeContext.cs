@@ -62,7 +62,7 @@ namespace BrariRen.Windows.Forms.Design
 
 		/// <summary>
 		/// Shows the control in a borderless window under the anchor and returns once
-		/// CloseDropDown is called.
+		/// CloseDropDown is called, Escape is pressed or the window loses focus.
 		/// </summary>
 		public void DropDownControl(Control control)
 		{
@@ -73,9 +73,20 @@ namespace BrariRen.Windows.Forms.Design
 			this.dropDownForm.ClientSize = control.Size;
 			if (this.dropDownAnchor != null)
 				this.dropDownForm.Location = this.dropDownAnchor.PointToScreen(new Point(0, this.dropDownAnchor.Height));
+			// As in a designer, Escape or a click outside it (losing focus) closes it too.
+			this.dropDownForm.KeyPreview = true;
+			this.dropDownForm.KeyDown += delegate(object sender, KeyEventArgs e) { if (e.KeyCode == Keys.Escape) this.CloseDropDown(); };
+			this.dropDownForm.Deactivate += delegate(object sender, EventArgs e) { this.CloseDropDown(); };
 			control.Dock = DockStyle.Fill;
 			this.dropDownForm.Controls.Add(control);
-			this.dropDownForm.ShowDialog(this.owner);
+			// Shown modeless and given the focus, so that a click on the owner takes it away.
+			this.dropDownForm.Show(this.owner);
+			this.dropDownForm.Activate();
+			while (this.dropDownForm.Visible)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
 			this.dropDownForm.Controls.Remove(control);
 			this.dropDownForm.Dispose();
 			this.dropDownForm = null;
@@ -84,7 +95,7 @@ namespace BrariRen.Windows.Forms.Design
 		public void CloseDropDown()
 		{
 			if (this.dropDownForm != null)
-				this.dropDownForm.Close();
+				this.dropDownForm.Hide();
 		}
 
 		public DialogResult ShowDialog(Form dialog)
