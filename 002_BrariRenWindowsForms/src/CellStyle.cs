@@ -164,7 +164,10 @@ namespace BrariRen.Windows.Forms
 		public CellStyle( Font defaultFont ) : this()
 		{
 			if( defaultFont != null )
+			{
+				_font.Dispose();
 				_font = defaultFont.Clone() as Font;
+			}
 		}
 		/// <summary>
 		/// Creates a new instance of <c>CellStyle</c> with the given default font and colors.
@@ -234,8 +237,10 @@ namespace BrariRen.Windows.Forms
 			
 			Name			= cellStyle.Name;
 			// StringTrimming and Owner are not copied; the borders are copied into the existing
-			// border object, not replaced.
+			// border object, not replaced. The style's own font is released once replaced.
+			Font ownFont	= _font;
 			Font			= cellStyle.Font.Clone() as Font;
+			ownFont.Dispose();
 			BackColor		= cellStyle.BackColor;
 			ForeColor		= cellStyle.ForeColor;
 			BorderStyles.CopyFrom( cellStyle.BorderStyles );

@@ -97,7 +97,7 @@ namespace BrariRen.Windows.Forms
 		/// <summary>
 		/// Indicates the width of the column.
 		/// </summary>
-		[DefaultValue( 80 ), DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
+		[DefaultValue( DEFAULT_WIDTH ), DesignerSerializationVisibility( DesignerSerializationVisibility.Hidden )]
 		public int Width
 		{
 			get { return width; }

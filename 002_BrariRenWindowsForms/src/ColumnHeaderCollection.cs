@@ -131,8 +131,8 @@ namespace BrariRen.Windows.Forms
 			base.OnSetComplete(index, oldValue, newValue);
 
 			// We should remove the owner from the old value, and add the owner to the new value.
-			((ColumnHeader)newValue).Owner = this._owner;
 			((ColumnHeader)oldValue).Owner = null;
+			((ColumnHeader)newValue).Owner = this._owner;
 		}
 
 		#endregion

@@ -162,6 +162,7 @@ namespace BrariRen.Windows.Forms
 
 			// Restore clip
 			g.Clip					= oldClip;
+			oldClip.Dispose();
 
 			// Restore container
 			g.EndContainer( gc );

@@ -53,9 +53,12 @@ namespace BrariRen.Windows.Forms
 			set
 			{
 				this._tree	= value;
-				// Assigning a tree replaces the printer, so root nodes and auto-detect settings
-				// made earlier are lost.
+				// Assigning a tree replaces the printer; the root nodes and auto-detect setting
+				// made earlier move to the new one.
+				Render.TreeViewPrinter placeholder = this.printer;
 				this.printer= new Render.TreeViewPrinter( this._tree, this._expand);
+				this.printer.AutoDetectRootNodes = placeholder.AutoDetectRootNodes;
+				this.printer.RootNodes.AddRange( placeholder.RootNodes );
 			}
 			get
 			{
@@ -221,6 +224,7 @@ namespace BrariRen.Windows.Forms
 
 			// Restore clip
 			g.Clip					= oldClip;
+			oldClip.Dispose();
 		}
 		#endregion
 		#region Chained Print Adapter

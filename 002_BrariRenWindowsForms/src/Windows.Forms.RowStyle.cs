@@ -238,6 +238,7 @@ namespace BrariRen.Windows.Forms
 
             this.BorderStyle.CopyFrom(rowStyle.BorderStyle);
             this.CellStyleDefault.CopyFrom(rowStyle.CellStyleDefault);
+            this.Hidden = rowStyle.Hidden;
 
             this.CellStyles.Clear();
             foreach (CellStyle cs in rowStyle.CellStyles)
@@ -333,6 +334,7 @@ namespace BrariRen.Windows.Forms
 
             result.BorderStyle = (BorderStyle)this.BorderStyle.Clone();
             result.CellStyleDefault = (CellStyle)this.CellStyleDefault.Clone();
+            result.Hidden = this.Hidden;
 
             foreach (CellStyle cs in this.CellStyles)
                 result.CellStyles.Add((CellStyle)cs.Clone());
@@ -429,12 +431,12 @@ namespace BrariRen.Windows.Forms
 
         protected override void OnSetComplete(int index, object oldValue, object newValue)
         {
-            // The new item is attached before the old one is detached; if the same instance is set
-            // again, it ends up with a null owner.
+            // The old item is detached before the new one is attached, so the same instance set
+            // again keeps the owner.
             base.OnSetComplete(index, oldValue, newValue);
 
-            ((RowStyle)(newValue)).Owner = this._Owner;
             ((RowStyle)(oldValue)).Owner = null;
+            ((RowStyle)(newValue)).Owner = this._Owner;
         }
         #endregion
 

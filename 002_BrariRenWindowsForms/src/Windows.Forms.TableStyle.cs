@@ -82,7 +82,7 @@ namespace BrariRen.Windows.Forms
 		/// </summary>
 		public TableStyle()
 		{  
-			// These fonts are created and then dropped; none of them is stored, so the new style
+			// These fonts are created and then released; none of them is stored, so the new style
 			// keeps the field defaults: name "(default)", empty collections, a new border and
 			// column header.
 			Font f = new Font("Microsoft Sans Serif", 8.25f);
@@ -91,6 +91,7 @@ namespace BrariRen.Windows.Forms
 			this._RowStyles = new RowStyleCollection();
 
 			Font dispFont = new Font("Microsoft Sans Serif", 12f, FontStyle.Bold);
+			f.Dispose(); f2.Dispose(); dispFont.Dispose();
 
 		}
 
@@ -376,12 +377,12 @@ namespace BrariRen.Windows.Forms
             foreach (RowStyle rs in tableStyle.RowStyles)
                 this.RowStyles.Add(rs.Clone() as RowStyle);
 
-            // Columns are added by reference, not cloned, unlike rows and the default header, so
-            // both styles share the same ColumnHeader objects afterwards.
+            // Columns are cloned, like rows and the default header, so the two styles share no
+            // ColumnHeader objects afterwards.
             this.ColumnDefault = tableStyle.ColumnDefault.Clone() as ColumnHeader;
             this.Columns.Clear();
             foreach (ColumnHeader ch in tableStyle.Columns)
-                this.Columns.Add(ch);
+                this.Columns.Add(ch.Clone() as ColumnHeader);
         }
 
 		#region Private Helper Functions
@@ -437,9 +438,9 @@ namespace BrariRen.Windows.Forms
 
             result.ColumnDefault = this.ColumnDefault.Clone() as ColumnHeader;
 
-            // As in CopyFrom, column headers are shared with the source rather than cloned.
+            // As in CopyFrom, column headers are cloned rather than shared with the source.
             foreach (ColumnHeader ch in this.Columns)
-                result.Columns.Add(ch);
+                result.Columns.Add(ch.Clone() as ColumnHeader);
 
 			return result;
 		}

@@ -73,6 +73,21 @@ namespace BrariRen.Tests
         }
 
         [Fact]
+        public void ARegionStyleGivenAloneBringsItsBorder()
+        {
+            RegionStyle region = new RegionStyle();
+            region.Border = BorderStyle.BorderVisible(Color.Red, 2, DashStyle.Solid, CornerType.Normal);
+            region.Border.LeftLine.Visible = false;
+            using (BorderStyleEditorUI ui = new BorderStyleEditorUI(new RuntimeContext(null, null)))
+            {
+                ui.RegionStyle = region;
+                Assert.Same(region.Border, ui.BorderStyle);
+                Assert.False(Ui.Find<CheckBox>(ui, "btnLeft").Checked);
+                Assert.True(Ui.Find<CheckBox>(ui, "btnTop").Checked);
+            }
+        }
+
+        [Fact]
         public void CancelReturnsTheOriginal()
         {
             BorderStyle original = new BorderStyle();

@@ -46,6 +46,15 @@ namespace BrariRen.Tests
             Assert.Equal(2, PrintDataTableTests.Pages(stem));
             using (Bitmap page = new Bitmap(stem + "2.Png"))
                 Assert.True(Ui.Near(page.GetPixel(130, 104), SystemColors.Control, 5), "the ListView header opens page 2");
+
+            // A first document that cancels as it begins stops the job, though it spans pages.
+            PrintDataTable cancelling = PrintDataTableTests.NewPrintDataTable(null);
+            cancelling.DataSource = PrintDataTableTests.Orders(60);
+            cancelling.TableStyle = PrintDataTableTests.Striped();
+            cancelling.BeginPrint += (sender, e) => e.Cancel = true;
+            PrintChainManager cancelled = new PrintChainManager();
+            cancelled.Documents.Add(cancelling);
+            Assert.Equal(0, PrintDataTableTests.Pages(PrintDataTableTests.Print(cancelled)));
         }
 
         [Fact]

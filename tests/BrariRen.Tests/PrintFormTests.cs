@@ -143,6 +143,7 @@ namespace BrariRen.Tests
                 PrintForm print = new PrintForm();
                 print.BodyContainer = body;
                 print.SetBackColorWhilePrinting(body, Color.Yellow);
+                List<Rectangle> halfSize = new List<Rectangle>();
 
                 foreach (int scrolled in new[] { 0, 150 })
                 {
@@ -159,7 +160,16 @@ namespace BrariRen.Tests
                         Assert.True(Math.Abs(1069 - yellow.Bottom) <= 2, "yellow " + yellow);
                         Assert.True(Ui.Count(page, new Rectangle(boxes.Left, 100 + (int)(60 * zoom) + 2, boxes.Width, 100), Color.Yellow, 10) > 0);
                     }
+                    // PrintControl at half size draws the same, scrolled or not.
+                    using (Bitmap bitmap = new Bitmap(300, 300))
+                    using (Graphics g = Graphics.FromImage(bitmap))
+                    {
+                        g.Clear(Color.White);
+                        print.PrintControl(g, new Rectangle(0, 0, 300, 300), body, 0.5f);
+                        halfSize.Add(Extent(bitmap, Color.Magenta));
+                    }
                 }
+                Assert.Equal(halfSize[0], halfSize[1]);
             }
         }
 

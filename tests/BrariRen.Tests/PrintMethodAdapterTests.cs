@@ -24,6 +24,11 @@ namespace BrariRen.Tests
         {
             Printed.Add(control.Name);
         }
+
+        public static long WMPrintBits(PrintFlags printFlags)
+        {
+            return ConvertPrintFlags(printFlags);
+        }
     }
 
     /// <summary>
@@ -80,6 +85,9 @@ namespace BrariRen.Tests
 
             form.RemovePrintMethod(labels);
             Assert.Equal("PrintMethodPrint", AdapterFor(form, typeof(Label)));
+
+            // WM_PRINT asks for the client area when only that is wanted.
+            Assert.Equal((long)PrintFlags.PRF_CLIENT, LabelAdapter.WMPrintBits(PrintFlags.PrintClientArea));
         }
 
         [Fact]

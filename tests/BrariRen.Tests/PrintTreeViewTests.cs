@@ -93,6 +93,13 @@ namespace BrariRen.Tests
             print.RootNodes.Add(tree.Nodes[1].Nodes[1]);
             print.RootNodes.Add(tree.Nodes[2].Nodes[2]);
             Assert.Equal(10, Lines(print, tree));
+
+            // Chosen before the tree is assigned, as designer code does.
+            PrintTreeView early = NewPrintTreeView();
+            early.AutoDetectRootNodes = false;
+            early.RootNodes.Add(tree.Nodes[1].Nodes[1]);
+            early.TreeViewControl = tree;
+            Assert.Equal(5, Lines(early, tree));
         }
 
         [Fact]

@@ -52,6 +52,9 @@ namespace BrariRen.Tests
             RegionStyle none = new RegionStyle();
             Bitmap blank = Paint(none, all, (p, g) => p.PaintBackground(g, false, all));
             Assert.Equal(0, Ui.Ink(blank, all));
+            // The dimmed background is grey whatever the fill.
+            Bitmap dim = Paint(none, all, (p, g) => p.PaintBackgroundDim(g, false, all));
+            Assert.True(Ui.Near(dim.GetPixel(100, 50), Color.Gray, 10));
         }
 
         [Fact]
@@ -91,6 +94,11 @@ namespace BrariRen.Tests
                 style.ForeColor = Color.Black;
                 style.Margins.All = 20;
                 style.TextAlignment = alignment;
+                style.TextTrimming = StringTrimming.None;
+                // A copy keeps the margins and trimming.
+                RegionStyle copy = (RegionStyle)style.Clone();
+                Assert.Equal(style.Margins, copy.Margins);
+                Assert.Equal(StringTrimming.None, copy.TextTrimming);
                 Rectangle inner = RegionPainter.SubtractMargins(all, style.Margins);
                 Bitmap b = Paint(style, all, (p, g) => p.PaintText(new Panel(), g, false, inner, "Hello"));
 

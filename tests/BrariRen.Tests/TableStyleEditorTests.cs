@@ -59,5 +59,28 @@ namespace BrariRen.Tests
             list.EditStyle();
             Assert.Equal("Highlight 1", list.TableStyle.Name);
         }
+
+        [Fact]
+        public void CopiesKeepHiddenRowsAndOwnTheirColumns()
+        {
+            PrintDataTable table = PrintDataTableTests.NewPrintDataTable(null);
+            TableStyle striped = PrintDataTableTests.Striped();
+            striped.RowStyles[0].Hidden = true;
+            table.TableStyle = striped;
+            Answer(null, "btnOK");
+            table.EditStyle();
+            Assert.NotSame(striped, table.TableStyle);
+            Assert.True(table.TableStyle.RowStyles[0].Hidden);
+            table.TableStyle.Columns[0].Width = 10;
+            Assert.Equal(80, striped.Columns[0].Width);
+
+            TableStyle copy = new TableStyle();
+            copy.CopyFrom(striped);
+            copy.Columns[0].Width = 20;
+            Assert.Equal(80, striped.Columns[0].Width);
+            BrariRen.Windows.Forms.RowStyle row = new BrariRen.Windows.Forms.RowStyle();
+            row.CopyFrom(striped.RowStyles[0]);
+            Assert.True(row.Hidden);
+        }
     }
 }

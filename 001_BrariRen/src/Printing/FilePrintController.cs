@@ -230,7 +230,7 @@ namespace BrariRen.Printing
                 encoderParameters.Param[0] = encoderParameter;
 
                 // applying the compression specified
-                encoderParameterCompression = new EncoderParameter(encoder, (long)tiffCompression);
+                encoderParameterCompression = new EncoderParameter(Encoder.Compression, (long)tiffCompression);
                 // Slot 1 keeps this value for every save of the job.
                 encoderParameters.Param[1] = encoderParameterCompression;
             }
@@ -367,6 +367,12 @@ namespace BrariRen.Printing
                     string fileName = fileStem + pageNumber.ToString() + "." + imageFormat.ToString();
                     page.Save(fileName, imageFormat);
                 }
+
+                // A converted page is freed here, unless it is kept open as the multipage image.
+                if (!ReferenceEquals(page, bitmap) && !ReferenceEquals(page, bitmapMultipage))
+                {
+                    page.Dispose();
+                }
             }
 
             // the multipage image stays open until the end of printing
@@ -389,7 +395,7 @@ namespace BrariRen.Printing
             FinishSelfManagedRendering(document);
 
             // Flush runs only if no page failed and the job was not cancelled. It closes the
-            // multipage file, after which the image is disposed.
+            // multipage file, after which the image is disposed; otherwise it is only disposed.
             if (printError == false && (e.Cancel == false) && saveMultipageTiff)
             {
                 // Flush the multipage image
@@ -397,6 +403,11 @@ namespace BrariRen.Printing
                 encoderParameter = new EncoderParameter(encoder, (long)EncoderValue.Flush);
                 encoderParameters.Param[0] = encoderParameter;
                 bitmapMultipage.SaveAdd(encoderParameters);
+                bitmapMultipage.Dispose();
+            }
+            else if (saveMultipageTiff && bitmapMultipage != null)
+            {
+                // A failed or cancelled job still releases the multipage image and its file.
                 bitmapMultipage.Dispose();
             }
 

@@ -44,8 +44,8 @@ namespace BrariRen.Windows.Forms.Design
         {
             object converted = null;
 
-            // The cast throws InvalidCastException for any value that is not a CellStyle, null
-            // included, whatever the destination type.
+            // The cast throws InvalidCastException for any value that is not a CellStyle, whatever
+            // the destination type; null passes, and shows as an empty string.
             CellStyle style = (CellStyle)value;
 
             if (destinationType == typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor))
@@ -58,7 +58,7 @@ namespace BrariRen.Windows.Forms.Design
                 // write the remaining properties.
                 converted = new System.ComponentModel.Design.Serialization.InstanceDescriptor(info, null, false);
             }
-            else if (destinationType == typeof(string))
+            else if (destinationType == typeof(string) && value != null)
             {
                 // The grid shows only the runtime type name in parentheses, for example
                 // "(CellStyle)", never the style's values.

@@ -68,8 +68,8 @@ namespace BrariRen.Windows.Forms.Design
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType)
         {
             object converted = null;
-            // Throws for null or non-CellStyleMapping values before any destination type is
-            // checked.
+            // Throws for non-CellStyleMapping values before any destination type is checked; null
+            // passes, and shows as an empty string.
             CellStyleMapping mapping = (CellStyleMapping)value;
 
             if (destType == typeof(System.ComponentModel.Design.Serialization.InstanceDescriptor))
@@ -83,7 +83,7 @@ namespace BrariRen.Windows.Forms.Design
                 // no other properties are written.
                 converted = new System.ComponentModel.Design.Serialization.InstanceDescriptor(info, new object[] { mapping.ColumnIndex, mapping.ColumnIndexNumbering, mapping.CellStyleName });
             }
-            else if (destType == typeof(string))
+            else if (destType == typeof(string) && value != null)
             {
                 // Display text is just the type name, for example "(CellStyleMapping)".
                 converted = string.Format("({0})", value.GetType().Name);

@@ -36,6 +36,7 @@ namespace BrariRen.Windows.Forms.Design
                     // ShowDialog is called on the form itself; the editor service is only handed
                     // to the UI.
                     DialogResult result = ui.ShowDialog();
+                    ui.Dispose();
                     if (result == DialogResult.OK)
                     {
                         // Tells the designer the component changed so the edit is saved; context

@@ -94,13 +94,16 @@ namespace BrariRen.Windows.Forms.Design {
         }
 
         /// <summary>
-        /// Disposes only the designer components container.
+        /// Disposes the designer components container and the cached preview bitmap.
         /// </summary>
         protected override void Dispose(bool disposing) {
             if (disposing) {
                 if (this.components != null) {
                     this.components.Dispose();
                     this.components = null;
+                }
+                if (this.previewImageBmp != null) {
+                    this.previewImageBmp.Dispose();
                 }
 
             }
@@ -502,7 +505,10 @@ namespace BrariRen.Windows.Forms.Design {
             Rectangle rectIgnored;
             if (this.resized) {
                 // A new bitmap starts blank, so a render is forced even if redoRender was already
-                // false.
+                // false. The one it replaces is released.
+                if (this.previewImageBmp != null) {
+                    this.previewImageBmp.Dispose();
+                }
                 this.previewImageBmp = new Bitmap(this.panelPreview.ClientRectangle.Width, this.panelPreview.ClientRectangle.Height);
                 this.resized = false;
                 this.redoRender = true;

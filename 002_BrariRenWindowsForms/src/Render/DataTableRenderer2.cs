@@ -257,6 +257,14 @@ namespace BrariRen.Windows.Forms.Render
 					painter.DrawBorder( _graphics, true, _renderdata.Bounds, _tablestyle.BorderStyle );
 				}
 			}
+
+			// The cached brushes are released with the table; the next page makes new ones.
+			if( _foreBrush != null )
+				_foreBrush.Dispose();
+			if( _backBrush != null )
+				_backBrush.Dispose();
+			_foreBrush = _backBrush = null;
+			_currentCS = null;
 		}
 		
 		/// <summary>
@@ -347,6 +355,7 @@ namespace BrariRen.Windows.Forms.Render
 
 				// draw the text
 				_graphics.DrawString( content, cs.Font, foreBrush, rectBounds, sf );
+				sf.Dispose();
 			}
 
 			return new Size( (int)size.Width, (int)size.Height );

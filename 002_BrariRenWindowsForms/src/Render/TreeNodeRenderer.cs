@@ -94,8 +94,10 @@ namespace BrariRen.Windows.Forms.Render
 				}
 				else // it's a node of the top-level root (it has no parent)
 				{
-					// check against the first root node...
-					if( _firstRoot ) // check if it's the first root node
+					// check against the first root node; an only root has nothing above or below it
+					if( _firstRoot && _lastChildOfParent )
+						dotsGroup = TreeLineElements.OnlyChild;
+					else if( _firstRoot ) // check if it's the first root node
                         dotsGroup = TreeLineElements.FirstChild;
 					else if( _lastChildOfParent ) dotsGroup = TreeLineElements.LastChild;
 					else
@@ -190,6 +192,7 @@ namespace BrariRen.Windows.Forms.Render
             }
 
 			g.DrawString( _node.Text, nodeFont, lineBrush, renderPoint, sf );
+			sf.Dispose();
 
             if( brushIsDisposable )
                 lineBrush.Dispose();
@@ -284,6 +287,7 @@ namespace BrariRen.Windows.Forms.Render
 				tld == TreeLineElements.FirstChild ||
 				tld == TreeLineElements.NoChild );
 			drawBottomDot	= ( tld == TreeLineElements.MiddleChild ||
+				tld == TreeLineElements.OnlyChild ||
 				tld == TreeLineElements.FirstChild ||
 				tld == TreeLineElements.LastChild );
 			

@@ -6,7 +6,7 @@ namespace BrariRen.Windows.Forms.Render
     public enum TreeLineElements
     {
         /// <summary>
-        /// Vertical line with a horizontal mark for an only child.
+        /// Only the horizontal mark, for an only root node.
         /// </summary>
         OnlyChild = 0,
         /// <summary>

@@ -507,12 +507,12 @@ namespace BrariRen.Printing
             }
             if ((printFlags & PrintFlags.PrintClientArea) > 0)
             {
-                result |= 0x0AL;    //PRF_NONCLIENT | PRF_ERASEBKGND
+                result |= 0x04L;    //PRF_CLIENT
 
             }
             if ((printFlags & PrintFlags.PrintParentBackground) > 0)
             {
-                result |= 0x04L;    //PRF_CLIENT
+                result |= 0x0AL;    //PRF_NONCLIENT | PRF_ERASEBKGND
             }
 
             return result;

@@ -466,7 +466,7 @@ namespace BrariRen.Printing
                 Rectangle r = new Rectangle(Point.Empty, c.Size);
                 // Clipping to the control's rectangle keeps the warning text from spilling into
                 // neighbouring controls.
-                g.Clip = new Region(r);
+                g.SetClip(r);
                 // The rectangle is shrunk by one pixel on each side so the outline drawn later
                 // stays inside the clip. For a 100x40 control the outline is drawn at (1,1) with
                 // size 98x38.

@@ -162,8 +162,7 @@ namespace BrariRen.Windows.Forms
 			// Copies into the existing line style instead of replacing it, so its owner link is
 			// kept.
 			this.lineStyle.CopyFrom(cornerStyle.LineStyle);
-			// Sets the field directly, so a radii-only change does not repaint the owner.
-			this.borderCornerRadii = cornerStyle.BorderCornerRadii;
+			this.BorderCornerRadii = cornerStyle.BorderCornerRadii;
 		}
 
 		private void UpdateOwner()

@@ -17,8 +17,7 @@ namespace BrariRen.Windows.Forms
 	public class LineStyle : ICloneable
 	{
 		/// <summary>
-		/// Padding and spacing are left at zero by every constructor, and Clone does not carry them
-		/// over.
+		/// Padding and spacing are left at zero by every constructor; Clone carries them over.
 		/// </summary>
 		private Color color;
 		private DashStyle style;
@@ -328,6 +327,8 @@ namespace BrariRen.Windows.Forms
 			LineStyle ls = new LineStyle(
 					this.Color, this.Style, this.Visible, this.Width, this.DashCap,
 					this.StartCap, this.EndCap);
+			ls.Padding = this.padding;
+			ls.Spacing = this.spacing;
 			return ls;
 		}
 
@@ -340,23 +341,23 @@ namespace BrariRen.Windows.Forms
 		{
 			long result = 0;
 			// Packs the settings into one number: dash style in bits 0 to 3, dash cap from bit 4,
-			// start cap from bit 6, end cap from bit 10, ARGB colour from bit 14, and width in
-			// tenths from bit 46.
+			// start cap from bit 6, end cap from bit 14 (eight bits each, room for the anchor and
+			// custom caps), ARGB colour from bit 22, and width in tenths from bit 54.
 			long addValue = Convert.ToByte(this.style, CultureInfo.InvariantCulture);
 			long addValue2 = Convert.ToByte(this.dashCap, CultureInfo.InvariantCulture);
 			addValue2 = addValue2 << 4;	// 4
 			long addValue3 = Convert.ToByte(this.startCap, CultureInfo.InvariantCulture);
-			addValue3 = addValue3 << 6;	// 10
+			addValue3 = addValue3 << 6;	// 14
 			long addValue4 = Convert.ToByte(this.endCap, CultureInfo.InvariantCulture);
-			addValue4 = addValue4 << 10;	// 14
+			addValue4 = addValue4 << 14;	// 22
 			// ToArgb is signed, so a colour with alpha of 128 or more is negative and sign-extends
 			// into the width bits above it.
 			long addValue5 = this.color.ToArgb();
-			addValue5 = addValue5 << 14;	// 46
+			addValue5 = addValue5 << 22;	// 54
 			// Width is truncated to tenths; for example 1.25 becomes 12, so widths differing by
 			// less than 0.1 can give the same code.
 			long addValue6 = (int)(this.Width * 10);
-			addValue6 = addValue6 << 46;	// 64
+			addValue6 = addValue6 << 54;	// 64
 			// Parts are added rather than combined bitwise, so a value wider than its slot carries
 			// into the next field.
 			result = addValue + addValue2 + addValue3 + addValue4 + addValue5 + addValue6;

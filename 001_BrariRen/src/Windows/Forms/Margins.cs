@@ -342,8 +342,8 @@ namespace BrariRen.Windows.Forms
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// Identity hashing does not agree with the value comparison in Equals.
-			return base.GetHashCode();
+			// Built from the same values that Equals compares.
+			return this.isAll.GetHashCode() ^ this.left ^ (this.top << 8) ^ (this.right << 16) ^ (this.bottom << 24);
 		}
 
 		/// <summary>

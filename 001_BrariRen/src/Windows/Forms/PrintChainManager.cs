@@ -260,6 +260,12 @@ namespace BrariRen.Windows.Forms
 		/// </summary>
 		protected override void OnEndPrint(System.Drawing.Printing.PrintEventArgs e)
 		{
+			// A document still active when the job is cancelled or stops gets its end call too.
+			if (this.activeDocument != null)
+			{
+				this.activeDocument.ChainEndPrint(new PrintEventArgs());
+				this.activeDocument = null;
+			}
 			base.OnEndPrint (e);
 		}
 
@@ -282,6 +288,7 @@ namespace BrariRen.Windows.Forms
 			if (this.activeDocument == null)
 			{
 				this.NextDocument(ref flag, ref hasMoreToPrint, ref cancel);
+				e.Cancel |= cancel;
 			}
 			base.OnPrintPage (e);
 

@@ -25,6 +25,7 @@ namespace BrariRen.Windows.Forms
         private bool recreateTextForeColor = true;
         private Hashtable Pens;
         private Rectangle BkndBrushBounds;
+        private EventHandler borderSettingChanged, fillSettingChanged, textSettingChanged;
 
         public SolidBrush TextBrush
         {
@@ -70,8 +71,8 @@ namespace BrariRen.Windows.Forms
 			this.owner = owner;
 			this.regionStyle = regionStyle;
 
-            // The handlers capture this painter and its owner, so the style keeps both alive for
-            // as long as it is referenced.
+            // The handlers capture this painter and its owner, so the style keeps both alive
+            // until Dispose removes them.
             RegionStyleEvents();
         }//Constructor
 
@@ -106,12 +107,13 @@ namespace BrariRen.Windows.Forms
                 Region region = new Region(bounds);
                 Region graphicsClip = graphics.Clip;
                 Region borderClip = ClipToBorder(graphics, printing, bounds);
-                if (bkgndBrush != null)
+                if (brush != null)
                 {
                     graphics.FillRegion(brush, region);
                 }
                 region.Dispose();
                 graphics.Clip = graphicsClip;
+                graphicsClip.Dispose();
                 borderClip.Dispose();
             }
 		}//ClipAndFillRegion
@@ -190,6 +192,7 @@ namespace BrariRen.Windows.Forms
                 }
 
                 g.Clip = graphicsClip;
+                graphicsClip.Dispose();
                 borderClip.Dispose();
             }
 		}//PaintText
@@ -765,14 +768,14 @@ namespace BrariRen.Windows.Forms
 
         private void RegionStyleEvents()
         {
-            regionStyle.BorderSettingChanged += delegate(object sender, EventArgs e) {
+            regionStyle.BorderSettingChanged += borderSettingChanged = delegate(object sender, EventArgs e) {
                 //Refresh the owner to refresh redraw the border.
                 this.owner.Refresh();
             };
 
             // Only sets the flag. The brush itself is rebuilt by SetRectangle on the next
             // background paint.
-            regionStyle.FillSettingChanged += delegate(object sender, EventArgs e) {
+            regionStyle.FillSettingChanged += fillSettingChanged = delegate(object sender, EventArgs e) {
                 //Tell the background to use a freshly created fill.
                 recreateBkgndBrush = true;
 
@@ -782,7 +785,7 @@ namespace BrariRen.Windows.Forms
             };
 
             // The text brush is rebuilt here at once rather than waiting for the next paint.
-            regionStyle.TextSettingChanged += delegate(object sender, EventArgs e) {
+            regionStyle.TextSettingChanged += textSettingChanged = delegate(object sender, EventArgs e) {
                 recreateTextForeColor = true;
                 CreateTextForeColor();
 
@@ -793,10 +796,18 @@ namespace BrariRen.Windows.Forms
         }//RegionStyleEvents
 
         /// <summary>
-        /// Releases the background brush, every cached pen and the text brush.
+        /// Releases the background brush, every cached pen and the text brush, and leaves the
+        /// style's events.
         /// </summary>
         public void Dispose()
 		{
+			if (regionStyle != null)
+			{
+				regionStyle.BorderSettingChanged -= borderSettingChanged;
+				regionStyle.FillSettingChanged -= fillSettingChanged;
+				regionStyle.TextSettingChanged -= textSettingChanged;
+			}
+
 			if (bkgndBrush != null)
 			{
 				bkgndBrush.Dispose();

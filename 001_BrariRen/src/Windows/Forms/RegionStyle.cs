@@ -78,6 +78,8 @@ namespace BrariRen.Windows.Forms
                 style.ForeColor = m_foreColor;
             }
             style.TextRotation = m_textRotation;
+            style.Margins = ((ICloneable)margins).Clone() as Margins;
+            style.TextTrimming = m_textTrimming;
             return style;
         }
         #endregion

@@ -670,9 +670,9 @@ namespace BrariRen.Windows.Forms
 				&& scrollFormControl != null
 				&& scrollFormControl.AutoScroll == true)
 			{
-				// The scroll offset is applied before the scale transform, so it is in control
-				// pixels here. PrintElement applies it in scaled units instead.
-				g.TranslateTransform((int)(-scrollFormControl.AutoScrollPosition.X), (int)(-scrollFormControl.AutoScrollPosition.Y));
+				// The scroll offset is applied before the scale transform, so it is scaled here, as
+				// PrintElement does.
+				g.TranslateTransform((int)(usedScale * -scrollFormControl.AutoScrollPosition.X), (int)(usedScale * -scrollFormControl.AutoScrollPosition.Y));
 				usedWidth = scrollFormControl.DisplayRectangle.Width;
 				usedHeight = scrollFormControl.DisplayRectangle.Height;
 			}
@@ -766,7 +766,7 @@ namespace BrariRen.Windows.Forms
 
 			GraphicsState state = e.Graphics.Save();
 
-			e.Graphics.Clip = new Region(drawRectangle);
+			e.Graphics.SetClip(drawRectangle);
 			e.Graphics.TranslateTransform(drawRectangle.Left, drawRectangle.Top);
 
 			//Handle scrolling controls

@@ -39,6 +39,7 @@ namespace BrariRen.Windows.Forms.Design
                         crpt.RegionStyle = r;
                     }
                     DialogResult dr = crpt.ShowDialog();
+                    crpt.Dispose();
 
                     if (dr == DialogResult.OK)
                     {

@@ -89,8 +89,18 @@ namespace BrariRen.Windows.Forms.Design
 					{ 
 						this.regionStyle.Border = this.borderStyle; 
 					}
+					else
+					{
+						// Otherwise the region's own border is the one edited.
+						this.borderStyle = this.regionStyle.Border;
+					}
 
-					// A new painter is needed because the region it paints has changed.
+					// A new painter is needed because the region it paints has changed; the old
+					// one is released.
+					if (this.regionPainter != null)
+					{
+						this.regionPainter.Dispose();
+					}
 					this.regionPainter = new RegionPainter(this, this.regionStyle);
 
 					UpdateCheckBoxes();
@@ -960,7 +970,7 @@ namespace BrariRen.Windows.Forms.Design
 			preview.Inflate(-10, -10);
 
 			// Make sure that we only paint in this rectangle.
-			e.Graphics.Clip = new Region(preview);
+			e.Graphics.SetClip(preview);
 
 			// Paint the control.
 			if (this.chkBackGroundFill.Checked)
@@ -1201,7 +1211,7 @@ namespace BrariRen.Windows.Forms.Design
 			BorderStyle bs = (BorderStyle) listPredefined.Items[e.Index];
 			if (bs != null)
 			{
-				e.Graphics.Clip = new Region(r);
+				e.Graphics.SetClip(r);
 
 				// Uses the dialog's painter to draw a border that is not its own, so each preset
 				// is drawn the same way as the preview.
