@@ -29,6 +29,10 @@ namespace BrariRen.Windows.Forms.Render
 			_printCollapsed = printCollapsed;
 		}
 
+		/// <summary>
+		/// Whether collapsed nodes print with their children, as if expanded: PrintTreeView's
+		/// PrintTreeExpanded, as TreeNodeRenderer reads it.
+		/// </summary>
 		public bool PrintCollapsed
 		{
 			get { return _printCollapsed; }
