@@ -853,9 +853,9 @@ namespace BrariRen.Printing
         /// <param name="c">The control</param>
         /// <param name="bounds">the dimensions of the control</param>
         /// <param name="e">Wether or not someone else does the printing</param>
-        /// <param name="l">A delegate to invoke</param>
+        /// <param name="preDraw">A delegate to invoke</param>
         /// <returns>Boolean</returns>
-        public  bool UserPrePrintViaMF(Graphics g, Control c, Rectangle bounds, bool e, BrariRen.Windows.Forms.h.k l)
+        public  bool UserPrePrintViaMF(Graphics g, Control c, Rectangle bounds, bool e, BrariRen.Windows.Forms.ContainerPrinter.PreDrawCallback preDraw)
         {
             bool printMethodApplied = false;
             IntPtr hdc = System.IntPtr.Zero;
@@ -863,7 +863,7 @@ namespace BrariRen.Printing
             IntPtr resetFlags = System.IntPtr.Zero;
             Metafile m = null;
             bool isHandled = false;
-            BrariRen.Windows.Forms.h.n cua;
+            BrariRen.Windows.Forms.ContainerPrinter.PreDrawArgs preDrawArgs;
             Graphics cGraphics = null;
             try
             {
@@ -884,13 +884,13 @@ namespace BrariRen.Printing
 
                     // The user callback draws through the DrawItemEventArgs Graphics, which
                     // records into the metafile.
-                    cua = new BrariRen.Windows.Forms.h.n(c, new DrawItemEventArgs(tempg, null, bounds, 0, DrawItemState.None));
-                    if (l != null)
-                        l(cua);
+                    preDrawArgs = new BrariRen.Windows.Forms.ContainerPrinter.PreDrawArgs(c, new DrawItemEventArgs(tempg, null, bounds, 0, DrawItemState.None));
+                    if (preDraw != null)
+                        preDraw(preDrawArgs);
 
                     // The return value is the callback's OwnerDrawn result, not whether recording
                     // succeeded. It stays false if no callback was given or if anything failed.
-                    isHandled = cua.OwnerDrawn;
+                    isHandled = preDrawArgs.OwnerDrawn;
 
                     printMethodApplied = true;
                 }
@@ -1000,9 +1000,9 @@ namespace BrariRen.Printing
         /// <param name="c">The control</param>
         /// <param name="bounds">the dimensions of the control</param>
         /// <param name="e">Wether or not someone else does the printing</param>
-        /// <param name="p">A delegate to invoke</param>
+        /// <param name="postDraw">A delegate to invoke</param>
         /// <returns>Boolean</returns>
-        public  bool UserPostPrintViaMF(Graphics g, Control c, Rectangle bounds, bool e, BrariRen.Windows.Forms.h.m p)
+        public  bool UserPostPrintViaMF(Graphics g, Control c, Rectangle bounds, bool e, BrariRen.Windows.Forms.ContainerPrinter.PostDrawCallback postDraw)
         {
             bool printMethodApplied = false;
             IntPtr hdc = System.IntPtr.Zero;
@@ -1028,10 +1028,10 @@ namespace BrariRen.Printing
 
                     // The post-print callback receives a Graphics that records into a metafile,
                     // which is then drawn on top of what was already printed at the same bounds.
-                    DrawItemEventArgs dae = new DrawItemEventArgs(tempg, null, bounds, 0, DrawItemState.None);
-                    BrariRen.Windows.Forms.h.o cua2 = new BrariRen.Windows.Forms.h.o(c, dae);
-                    if (p != null)
-                        p(cua2);
+                    DrawItemEventArgs drawItemEventArgs = new DrawItemEventArgs(tempg, null, bounds, 0, DrawItemState.None);
+                    BrariRen.Windows.Forms.ContainerPrinter.PostDrawArgs postDrawArgs = new BrariRen.Windows.Forms.ContainerPrinter.PostDrawArgs(c, drawItemEventArgs);
+                    if (postDraw != null)
+                        postDraw(postDrawArgs);
 
                     printMethodApplied = true;
                 }

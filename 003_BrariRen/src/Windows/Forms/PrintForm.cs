@@ -45,7 +45,7 @@ namespace BrariRen.Windows.Forms
 		//Store this for compatibility with pre-2.0
 		private Hashtable _useLegacyDefaults;
 
-		private h _piaw;
+		private ContainerPrinter _printer;
 
 		private Control _headerContainer;
 		private Control _bodyContainer;
@@ -131,11 +131,11 @@ namespace BrariRen.Windows.Forms
         {
             get
             {
-                return _piaw.DoEventFrequency;
+                return _printer.DoEventFrequency;
             }
             set
             {
-                _piaw.DoEventFrequency = value;
+                _printer.DoEventFrequency = value;
             }
         }
 
@@ -149,11 +149,11 @@ namespace BrariRen.Windows.Forms
         {
             get
             {
-                return _piaw.IgnoreVisibilityErrors;
+                return _printer.IgnoreVisibilityErrors;
             }
             set
             {
-                _piaw.IgnoreVisibilityErrors = value;
+                _printer.IgnoreVisibilityErrors = value;
             }
         }
 
@@ -167,11 +167,11 @@ namespace BrariRen.Windows.Forms
 		{
 			get
 			{
-                return _piaw.ed.ShowErrorsOnPrintout;
+                return _printer.PrintMethods.ShowErrorsOnPrintout;
 			}
 			set
 			{
-                _piaw.ed.ShowErrorsOnPrintout = value;
+                _printer.PrintMethods.ShowErrorsOnPrintout = value;
 			}
 		}
 
@@ -185,11 +185,11 @@ namespace BrariRen.Windows.Forms
 		{
 			get
 			{
-                return _piaw.ed.InternalEmfType;
+                return _printer.PrintMethods.InternalEmfType;
             }
 			set
 			{
-                _piaw.ed.InternalEmfType = value;
+                _printer.PrintMethods.InternalEmfType = value;
 			}
 		}
 
@@ -203,11 +203,11 @@ namespace BrariRen.Windows.Forms
 		{
 			get
 			{
-                return _piaw.ed.ShowUnsupportedControlsOnPrintout;
+                return _printer.PrintMethods.ShowUnsupportedControlsOnPrintout;
 			}
 			set
 			{
-                _piaw.ed.ShowUnsupportedControlsOnPrintout = value;
+                _printer.PrintMethods.ShowUnsupportedControlsOnPrintout = value;
 			}
 		}
 
@@ -394,16 +394,16 @@ namespace BrariRen.Windows.Forms
 			// The callbacks turn the internal draw arguments into the public PreDraw and PostDraw
 			// events. The OwnerDrawn value set by a handler is copied back so the default drawing
 			// can be skipped.
-			_piaw = new h(GetVisibleWhilePrinting, GetBackColorWhilePrinting,
-				delegate( h.n pdeeea )
+			_printer = new ContainerPrinter(GetVisibleWhilePrinting, GetBackColorWhilePrinting,
+				delegate( ContainerPrinter.PreDrawArgs e )
 				{
-					PreDrawEventArgs eventArgs = new PreDrawEventArgs(this, pdeeea.ee, pdeeea);
+					PreDrawEventArgs eventArgs = new PreDrawEventArgs(this, e.Control, e);
 					if (_preDrawEventHandler != null) _preDrawEventHandler(this, eventArgs);
-					pdeeea.OwnerDrawn = eventArgs.OwnerDrawn;
+					e.OwnerDrawn = eventArgs.OwnerDrawn;
 				},
-				delegate( h.o pdeea )
+				delegate( ContainerPrinter.PostDrawArgs e )
 				{
-					PostDrawEventArgs eventArgs = new PostDrawEventArgs(this, pdeea.ef, pdeea);
+					PostDrawEventArgs eventArgs = new PostDrawEventArgs(this, e.Control, e);
 					if (_postDrawEventHandler != null) _postDrawEventHandler(this, eventArgs);
 				});
 
@@ -597,7 +597,7 @@ namespace BrariRen.Windows.Forms
 		/// <returns></returns>
 		public IPrintMethodAdapter GetPrintMethod(Type printMethodType)
 		{
-            return _piaw.ed.GetPrintMethod(printMethodType);
+            return _printer.PrintMethods.GetPrintMethod(printMethodType);
 		}
 
 		/// <summary>
@@ -607,7 +607,7 @@ namespace BrariRen.Windows.Forms
 		/// <returns></returns>
 		public IPrintMethodAdapter GetPrintMethodForControl(Control control)
 		{
-            return _piaw.ed.GetPrintMethodForControl(control);
+            return _printer.PrintMethods.GetPrintMethodForControl(control);
 		}
 
 		/// <summary>
@@ -617,7 +617,7 @@ namespace BrariRen.Windows.Forms
 		/// <returns></returns>
 		public IPrintMethodAdapter GetPrintMethodForType(Type type)
 		{
-            return _piaw.ed.GetPrintMethodForType(type);
+            return _printer.PrintMethods.GetPrintMethodForType(type);
 		}
 
 		/// <summary>
@@ -626,7 +626,7 @@ namespace BrariRen.Windows.Forms
 		/// <param name="printMethodAdapter"></param>
 		public void AddPrintMethod(IPrintMethodAdapter printMethodAdapter)
 		{
-            _piaw.ed.AddPrintMethod(printMethodAdapter);
+            _printer.PrintMethods.AddPrintMethod(printMethodAdapter);
 		}
 
 		/// <summary>
@@ -635,7 +635,7 @@ namespace BrariRen.Windows.Forms
 		/// <param name="printMethodAdapter"></param>
 		public void RemovePrintMethod(IPrintMethodAdapter printMethodAdapter)
 		{
-            _piaw.ed.RemovePrintMethod(printMethodAdapter);
+            _printer.PrintMethods.RemovePrintMethod(printMethodAdapter);
 		}
 
 		/// <summary>
@@ -652,9 +652,9 @@ namespace BrariRen.Windows.Forms
 			// interpolation setting is also put back, so repeated calls do not build up state.
 			GraphicsState state = g.Save();
 
-			bool usedUseInterpolation = _piaw.eb;
+			bool usedUseInterpolation = _printer.UseInterpolation;
 
-			_piaw.eb = useInterpolation;
+			_printer.UseInterpolation = useInterpolation;
 
 			float usedScale = scale;
 
@@ -712,15 +712,15 @@ namespace BrariRen.Windows.Forms
 				usedScale,
 				usedScale);
 
-			bool usedPrintBorders = _piaw.ec;
-			_piaw.ec = _printBorders == PageElement.All || _printBorders == PageElement.Body;
-			_piaw.PrintChildren(control, g);
-			_piaw.ec = usedPrintBorders;
+			bool usedPrintBorders = _printer.PrintBorders;
+			_printer.PrintBorders = _printBorders == PageElement.All || _printBorders == PageElement.Body;
+			_printer.PrintChildren(control, g);
+			_printer.PrintBorders = usedPrintBorders;
 
 			//Restore
 			g.Restore(state);
 
-			_piaw.eb = usedUseInterpolation;
+			_printer.UseInterpolation = usedUseInterpolation;
 		}
 
 		/// <summary>
@@ -911,10 +911,10 @@ namespace BrariRen.Windows.Forms
 
 			// The shared flag is set only for this element and then put back, so settings from one
 			// element do not leak into the next.
-			bool usedPrintBorders = _piaw.ec;
-			_piaw.ec = _printBorders == printBorders || _printBorders == scrollable;
-			_piaw.PrintChildren(control, e);
-			_piaw.ec = usedPrintBorders;
+			bool usedPrintBorders = _printer.PrintBorders;
+			_printer.PrintBorders = _printBorders == printBorders || _printBorders == scrollable;
+			_printer.PrintChildren(control, e);
+			_printer.PrintBorders = usedPrintBorders;
 
 			//Restore
 			e.Graphics.Restore(state);

@@ -13,32 +13,32 @@ namespace BrariRen.Windows.Forms
     /// and its client area at its place inside, then the container's controls back to front at
     /// their places, each through the print method adapter its type resolves to.
     /// </summary>
-    internal class h
+    internal class ContainerPrinter
     {
         /// <summary>
         /// The print method adapters.
         /// </summary>
-        public PrintMethodManager ed = new PrintMethodManager();
+        public PrintMethodManager PrintMethods = new PrintMethodManager();
 
         /// <summary>
         /// Whether images are interpolated when drawn scaled.
         /// </summary>
-        public bool eb = true;
+        public bool UseInterpolation = true;
 
         /// <summary>
         /// Whether the container's borders and title bar are printed.
         /// </summary>
-        public bool ec;
+        public bool PrintBorders;
 
         private VisibleWhilePrintingLookup visibleWhilePrinting;
         private BackColorWhilePrintingLookup backColorWhilePrinting;
-        private k preDraw;
-        private m postDraw;
+        private PreDrawCallback preDraw;
+        private PostDrawCallback postDraw;
         private int doEventFrequency;
         private bool ignoreVisibilityErrors;
         private int printed;
 
-        public h(VisibleWhilePrintingLookup visibleWhilePrinting, BackColorWhilePrintingLookup backColorWhilePrinting, k preDraw, m postDraw)
+        public ContainerPrinter(VisibleWhilePrintingLookup visibleWhilePrinting, BackColorWhilePrintingLookup backColorWhilePrinting, PreDrawCallback preDraw, PostDrawCallback postDraw)
         {
             this.visibleWhilePrinting = visibleWhilePrinting;
             this.backColorWhilePrinting = backColorWhilePrinting;
@@ -72,7 +72,7 @@ namespace BrariRen.Windows.Forms
         public void PrintChildren(Control container, Graphics g)
         {
             GraphicsState state = g.Save();
-            g.InterpolationMode = eb ? InterpolationMode.HighQualityBicubic : InterpolationMode.NearestNeighbor;
+            g.InterpolationMode = UseInterpolation ? InterpolationMode.HighQualityBicubic : InterpolationMode.NearestNeighbor;
             printed = 0;
             Print(container, g, true);
             g.Restore(state);
@@ -96,14 +96,14 @@ namespace BrariRen.Windows.Forms
             // the scroll position: that area is clipped and filled, not just the visible part.
             Rectangle area = client, fill = bounds;
             ScrollableControl scrolling = control as ScrollableControl;
-            if (container && !ec && scrolling != null && scrolling.AutoScroll)
+            if (container && !PrintBorders && scrolling != null && scrolling.AutoScroll)
             {
                 area = scrolling.DisplayRectangle;
                 area.Offset(client.Location);
                 fill = area;
             }
             GraphicsState state = g.Save();
-            if (container && !ec)
+            if (container && !PrintBorders)
             {
                 g.IntersectClip(area);
             }
@@ -127,24 +127,24 @@ namespace BrariRen.Windows.Forms
                 {
                     flags |= PrintFlags.IgnoreVisibilityErrors;
                 }
-                IPrintMethodAdapter adapter = ed.GetPrintMethodForControl(control);
-                bool drawsChildren = ed.RequiresPrintChildren(adapter, control);
+                IPrintMethodAdapter adapter = PrintMethods.GetPrintMethodForControl(control);
+                bool drawsChildren = PrintMethods.RequiresPrintChildren(adapter, control);
                 if (drawsChildren)
                 {
                     flags |= PrintFlags.PrintChildren;
                 }
 
-                if (!ed.UserPrePrintViaMF(g, control, bounds, ignoreVisibilityErrors, preDraw))
+                if (!PrintMethods.UserPrePrintViaMF(g, control, bounds, ignoreVisibilityErrors, preDraw))
                 {
                     // A control that prints itself (through a container callback) draws straight
                     // onto the page; any other goes through a metafile.
-                    if (ed.RequiresContainerPrintCallback(adapter, control))
+                    if (PrintMethods.RequiresContainerPrintCallback(adapter, control))
                     {
-                        ed.PrintDirect(control, g, adapter, flags);
+                        PrintMethods.PrintDirect(control, g, adapter, flags);
                     }
                     else
                     {
-                        ed.PrintViaMF(g, control, bounds, ignoreVisibilityErrors, adapter, flags);
+                        PrintMethods.PrintViaMF(g, control, bounds, ignoreVisibilityErrors, adapter, flags);
                     }
                 }
                 if (backColor != Color.Empty)
@@ -172,7 +172,7 @@ namespace BrariRen.Windows.Forms
                     g.Restore(children);
                 }
 
-                ed.UserPostPrintViaMF(g, control, bounds, ignoreVisibilityErrors, postDraw);
+                PrintMethods.UserPostPrintViaMF(g, control, bounds, ignoreVisibilityErrors, postDraw);
             }
             finally
             {
@@ -188,29 +188,29 @@ namespace BrariRen.Windows.Forms
         /// <summary>
         /// Called before a control is drawn.
         /// </summary>
-        public delegate void k(n e);
+        public delegate void PreDrawCallback(PreDrawArgs e);
 
         /// <summary>
         /// Called after a control is drawn.
         /// </summary>
-        public delegate void m(o e);
+        public delegate void PostDrawCallback(PostDrawArgs e);
 
         /// <summary>
-        /// Drawing arguments before a control (ee) is drawn; a handler that draws the control
+        /// Drawing arguments before a control is drawn; a handler that draws the control
         /// itself sets OwnerDrawn.
         /// </summary>
-        public class n : DrawItemEventArgs
+        public class PreDrawArgs : DrawItemEventArgs
         {
             private Control control;
             private bool ownerDrawn;
 
-            public n(Control control, DrawItemEventArgs e)
+            public PreDrawArgs(Control control, DrawItemEventArgs e)
                 : base(e.Graphics, e.Font, e.Bounds, e.Index, e.State, e.ForeColor, e.BackColor)
             {
                 this.control = control;
             }
 
-            public Control ee
+            public Control Control
             {
                 get { return control; }
             }
@@ -223,19 +223,19 @@ namespace BrariRen.Windows.Forms
         }
 
         /// <summary>
-        /// Drawing arguments after a control (ef) is drawn.
+        /// Drawing arguments after a control is drawn.
         /// </summary>
-        public class o : DrawItemEventArgs
+        public class PostDrawArgs : DrawItemEventArgs
         {
             private Control control;
 
-            public o(Control control, DrawItemEventArgs e)
+            public PostDrawArgs(Control control, DrawItemEventArgs e)
                 : base(e.Graphics, e.Font, e.Bounds, e.Index, e.State, e.ForeColor, e.BackColor)
             {
                 this.control = control;
             }
 
-            public Control ef
+            public Control Control
             {
                 get { return control; }
             }
