@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Drawing.Drawing2D;
-using d = BrariRen.Printing.PrintResources;
 
 namespace BrariRen.Printing
 {
@@ -169,7 +168,7 @@ namespace BrariRen.Printing
             {
                 // Each known failure type gets its own localized message. The method name is
                 // passed as a format argument, so the same resource string serves every caller.
-                string sError = string.Format(d.GetString("InvokeRequiredExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
+                string sError = string.Format(PrintResources.GetString("InvokeRequiredExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -177,7 +176,7 @@ namespace BrariRen.Printing
             }
             catch (ControlNotCreatedException ei)
             {
-                string sError = string.Format(d.GetString("ControlNotCreatedExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlNotCreatedExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -185,7 +184,7 @@ namespace BrariRen.Printing
             }
             catch (InvalidTypeException ei)
             {
-                string sError = string.Format(d.GetString("InvalidTypeExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
+                string sError = string.Format(PrintResources.GetString("InvalidTypeExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -193,7 +192,7 @@ namespace BrariRen.Printing
             }
             catch (ControlVisibilityException ei)
             {
-                string sError = string.Format(d.GetString("ControlVisibilityExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlVisibilityExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -201,7 +200,7 @@ namespace BrariRen.Printing
             }
             catch (ControlVisualStyleException ei)
             {
-                string sError = string.Format(d.GetString("ControlVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -209,7 +208,7 @@ namespace BrariRen.Printing
             }
             catch (ControlNonVisualStyleException ei)
             {
-                string sError = string.Format(d.GetString("ControlNonVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlNonVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -217,7 +216,7 @@ namespace BrariRen.Printing
             }
             catch (Exception ei)
             {
-                string sError = string.Format(d.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -256,7 +255,7 @@ namespace BrariRen.Printing
             }
             catch (Exception ei)
             {
-                string sError = string.Format(d.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "PrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -488,7 +487,7 @@ namespace BrariRen.Printing
                 // (16 + 4) = 78 pixels.
                 int alertMessageWidth = r.Width - (iconWidth + (2 * offset));
 
-                string alertMessage = string.Format(d.GetString("PrintMessageFormatString"), c.Name);
+                string alertMessage = string.Format(PrintResources.GetString("PrintMessageFormatString"), c.Name);
                 // The text starts at x = 20, just past the icon and its padding. It is then
                 // shifted and shrunk by one pixel so it does not touch the outline.
                 Rectangle tr = new Rectangle(new Point(iconWidth + (2 * offset), 0), new Size(alertMessageWidth, alertMessageHeight));
@@ -588,7 +587,7 @@ namespace BrariRen.Printing
             }
             catch (InvokeRequiredException ei)
             {
-                string sError = string.Format(d.GetString("InvokeRequiredExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
+                string sError = string.Format(PrintResources.GetString("InvokeRequiredExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
                 if (ShowErrorsOnPrintout)
                 {
                     // Errors are drawn into the metafile being saved. If the failure happened
@@ -598,7 +597,7 @@ namespace BrariRen.Printing
             }
             catch (ControlNotCreatedException ei)
             {
-                string sError = string.Format(d.GetString("ControlNotCreatedExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
+                string sError = string.Format(PrintResources.GetString("ControlNotCreatedExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(tempg, c, sError, (ei).ToString());
@@ -606,7 +605,7 @@ namespace BrariRen.Printing
             }
             catch (InvalidTypeException ei)
             {
-                string sError = string.Format(d.GetString("InvalidTypeExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
+                string sError = string.Format(PrintResources.GetString("InvalidTypeExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(tempg, c, sError, (ei).ToString());
@@ -614,7 +613,7 @@ namespace BrariRen.Printing
             }
             catch (ControlVisibilityException ei)
             {
-                string sError = string.Format(d.GetString("ControlVisibilityExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
+                string sError = string.Format(PrintResources.GetString("ControlVisibilityExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(tempg, c, sError, (ei).ToString());
@@ -622,7 +621,7 @@ namespace BrariRen.Printing
             }
             catch (ControlVisualStyleException ei)
             {
-                string sError = string.Format(d.GetString("ControlVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
+                string sError = string.Format(PrintResources.GetString("ControlVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(tempg, c, sError, (ei).ToString());
@@ -630,7 +629,7 @@ namespace BrariRen.Printing
             }
             catch (ControlNonVisualStyleException ei)
             {
-                string sError = string.Format(d.GetString("ControlNonVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
+                string sError = string.Format(PrintResources.GetString("ControlNonVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(tempg, c, sError, (ei).ToString());
@@ -638,7 +637,7 @@ namespace BrariRen.Printing
             }
             catch (Exception ei)
             {
-                string sError = string.Format(d.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
+                string sError = string.Format(PrintResources.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "SaveMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(tempg, c, sError, (ei).ToString());
@@ -802,7 +801,7 @@ namespace BrariRen.Printing
                         // name both adapters that claim it.
                         string name1 = GetPrintMethodForType(type).GetType().ToString();
                         string name2 = printMethodAdapter.GetType().ToString();
-                        string message = string.Format(d.GetString("DuplicateAdapter"), type.ToString(), name1, name2);
+                        string message = string.Format(PrintResources.GetString("DuplicateAdapter"), type.ToString(), name1, name2);
                         throw new ArgumentException(message);
                     }
                 }
@@ -901,7 +900,7 @@ namespace BrariRen.Printing
             }
             catch (InvokeRequiredException ei)
             {
-                string sError = string.Format(d.GetString("InvokeRequiredExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
+                string sError = string.Format(PrintResources.GetString("InvokeRequiredExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -909,7 +908,7 @@ namespace BrariRen.Printing
             }
             catch (ControlNotCreatedException ei)
             {
-                string sError = string.Format(d.GetString("ControlNotCreatedExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlNotCreatedExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -917,7 +916,7 @@ namespace BrariRen.Printing
             }
             catch (InvalidTypeException ei)
             {
-                string sError = string.Format(d.GetString("InvalidTypeExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
+                string sError = string.Format(PrintResources.GetString("InvalidTypeExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -925,7 +924,7 @@ namespace BrariRen.Printing
             }
             catch (ControlVisibilityException ei)
             {
-                string sError = string.Format(d.GetString("ControlVisibilityExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlVisibilityExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -933,7 +932,7 @@ namespace BrariRen.Printing
             }
             catch (ControlVisualStyleException ei)
             {
-                string sError = string.Format(d.GetString("ControlVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -941,7 +940,7 @@ namespace BrariRen.Printing
             }
             catch (ControlNonVisualStyleException ei)
             {
-                string sError = string.Format(d.GetString("ControlNonVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlNonVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -949,7 +948,7 @@ namespace BrariRen.Printing
             }
             catch (Exception ei)
             {
-                string sError = string.Format(d.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -984,7 +983,7 @@ namespace BrariRen.Printing
             }
             catch (Exception ei)
             {
-                string sError = string.Format(d.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "UserPrePrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -1042,7 +1041,7 @@ namespace BrariRen.Printing
             }
             catch (InvokeRequiredException ei)
             {
-                string sError = string.Format(d.GetString("InvokeRequiredExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
+                string sError = string.Format(PrintResources.GetString("InvokeRequiredExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -1050,7 +1049,7 @@ namespace BrariRen.Printing
             }
             catch (ControlNotCreatedException ei)
             {
-                string sError = string.Format(d.GetString("ControlNotCreatedExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlNotCreatedExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -1058,7 +1057,7 @@ namespace BrariRen.Printing
             }
             catch (InvalidTypeException ei)
             {
-                string sError = string.Format(d.GetString("InvalidTypeExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
+                string sError = string.Format(PrintResources.GetString("InvalidTypeExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -1066,7 +1065,7 @@ namespace BrariRen.Printing
             }
             catch (ControlVisibilityException ei)
             {
-                string sError = string.Format(d.GetString("ControlVisibilityExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlVisibilityExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -1074,7 +1073,7 @@ namespace BrariRen.Printing
             }
             catch (ControlVisualStyleException ei)
             {
-                string sError = string.Format(d.GetString("ControlVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -1082,7 +1081,7 @@ namespace BrariRen.Printing
             }
             catch (ControlNonVisualStyleException ei)
             {
-                string sError = string.Format(d.GetString("ControlNonVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ControlNonVisualStyleExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -1090,7 +1089,7 @@ namespace BrariRen.Printing
             }
             catch (Exception ei)
             {
-                string sError = string.Format(d.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());
@@ -1123,7 +1122,7 @@ namespace BrariRen.Printing
             }
             catch (Exception ei)
             {
-                string sError = string.Format(d.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
+                string sError = string.Format(PrintResources.GetString("ExceptionInPrintViaMF"), ei.GetType().Name, "UserPostPrintViaMF");
                 if (ShowErrorsOnPrintout)
                 {
                     PrintMethodManager.DrawErrorMessage(g, c, sError, (ei).ToString());

@@ -2,7 +2,6 @@
 
 using System.Drawing;
 using System.Windows.Forms;
-using d = BrariRen.Printing.PrintResources;
 
 #endregion
 
@@ -61,10 +60,10 @@ namespace BrariRen.Printing
                 // area blank.
                 string sError;
                 string sTitle;
-                sTitle = d.GetString("NoPrintMethodTitle");
+                sTitle = PrintResources.GetString("NoPrintMethodTitle");
                 // The details name the control's full runtime type, so the printout shows which
                 // type needs an adapter.
-                sError = string.Format(d.GetString("NoPrintMethodDetails"), control.GetType().ToString());
+                sError = string.Format(PrintResources.GetString("NoPrintMethodDetails"), control.GetType().ToString());
                 PrintMethodManager.DrawErrorMessage(graphics, control, sTitle, sError);
             }
         }
