@@ -132,11 +132,9 @@ namespace BrariRen.Windows.Forms
 			{
 				// This is true only when text, width and alignment all equal the constants used by
 				// the parameterless constructor.
-				bool ret =	_textalign == DEFAULT_TEXTALIGNMENT &&
+				return _textalign == DEFAULT_TEXTALIGNMENT &&
 					text == DEFAULT_TEXT &&
 					width == DEFAULT_WIDTH;
-
-				return ret;
 			}
 		}
 

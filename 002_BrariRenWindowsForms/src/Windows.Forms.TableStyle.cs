@@ -313,15 +313,13 @@ namespace BrariRen.Windows.Forms
                 // Every part must match its default, including the name; a style renamed to
                 // anything but "(default)" is never the default even with no other change. This
                 // throws if BorderStyle or ColumnDefault was set to null.
-                bool result = this._BorderStyle.IsDefaultBorderStyle
+                return this._BorderStyle.IsDefaultBorderStyle
                     && this._ColumnDefault.IsDefaultColumnHeader 
                     && this._Columns.Count == 0
                     && this._RowStyles.Count == 0
                     && this._AutoDetectHeadings == DefaultAutoDetectHeadings
                     && this._Name == DefaultStyleName
                     && this._SnapBordersToData == DefaultSnapBordersToData;
-
-                return result;
             }
 		}
 

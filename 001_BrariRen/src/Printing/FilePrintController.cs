@@ -515,7 +515,6 @@ namespace BrariRen.Printing
         /// <returns>the color object of the current pixel</returns>
         private Color GetPixelColorRgb24or32(BitmapData bmdata, int x, int y)
         {
-            Color color = Color.Empty;
             int pixel = 0;
             switch (bmdata.PixelFormat)
             {
@@ -533,12 +532,10 @@ namespace BrariRen.Printing
             }
             // GDI+ stores bytes as blue, green, red (then alpha), so offset 2 is red. Alpha is
             // ignored.
-            color = Color.FromArgb(
+            return Color.FromArgb(
                 Marshal.ReadByte(bmdata.Scan0, pixel + 2),
                 Marshal.ReadByte(bmdata.Scan0, pixel + 1),
                 Marshal.ReadByte(bmdata.Scan0, pixel + 0));
-
-            return color;
 
         }
         /// <summary>

@@ -83,9 +83,7 @@ namespace BrariRen.Windows.Forms.Design
         {
             // Returns the value's own properties filtered by the given attributes so the grid can
             // expand the style in place.
-            PropertyDescriptorCollection descriptors = TypeDescriptor.GetProperties(value, attributes);
-
-            return descriptors;
+            return TypeDescriptor.GetProperties(value, attributes);
         }
 
         /// <summary>

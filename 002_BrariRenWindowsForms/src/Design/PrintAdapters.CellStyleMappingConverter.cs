@@ -29,9 +29,7 @@ namespace BrariRen.Windows.Forms.Design
         /// <returns>A <see cref="PropertyDescriptorCollection"/> containing the <see cref="PropertyDescriptor"/>s.</returns>
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
-            PropertyDescriptorCollection descriptors = TypeDescriptor.GetProperties(value, attributes);
-
-            return descriptors;
+            return TypeDescriptor.GetProperties(value, attributes);
         }
 
         /// <summary>

@@ -51,7 +51,6 @@ namespace BrariRen.Windows.Forms.Design
         /// </summary>
         private static StandardValuesCollection GetValues(ITypeDescriptorContext context)
         {
-            StandardValuesCollection values = null;
             ArrayList valuesList = new ArrayList(new string[] { "(default)" });
 
             // context and context.Instance must be non-null or this throws. Only the first
@@ -93,8 +92,7 @@ namespace BrariRen.Windows.Forms.Design
                 }
             }
 
-            values = new StandardValuesCollection(valuesList);
-            return values;
+            return new StandardValuesCollection(valuesList);
         }
     }
 }

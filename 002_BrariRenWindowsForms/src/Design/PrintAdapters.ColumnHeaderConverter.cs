@@ -80,9 +80,7 @@ namespace BrariRen.Windows.Forms.Design
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
             // Exposes the header's own properties for editing in the grid.
-            PropertyDescriptorCollection descriptors = TypeDescriptor.GetProperties(value, attributes);
-
-            return descriptors;
+            return TypeDescriptor.GetProperties(value, attributes);
         }
 
         /// <summary>

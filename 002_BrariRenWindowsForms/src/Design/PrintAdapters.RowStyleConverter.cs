@@ -92,9 +92,7 @@ namespace BrariRen.Windows.Forms.Design
         public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
         {
             // Lets the grid expand the row style's own properties.
-            PropertyDescriptorCollection descriptors = TypeDescriptor.GetProperties(value, attributes);
-                                                                            
-            return descriptors;
+            return TypeDescriptor.GetProperties(value, attributes);
         }
 
         /// <summary>

@@ -120,9 +120,6 @@ namespace BrariRen.Windows.Forms.Render
 		/// <returns>Returns the DataColumnCollection.</returns>
 		private DataColumnCollection getDataColumnCollection()
 		{
-			// Returns null when the data is neither a DataTable nor a DataView.
-			DataColumnCollection collection = null;
-			
 			if( _data != null )
 			{
 				DataTable dataTable = _data as DataTable;
@@ -139,7 +136,8 @@ namespace BrariRen.Windows.Forms.Render
 				}
 			}
 			
-			return collection;
+			// Null when the data is neither a DataTable nor a DataView.
+			return null;
 		}
 
 		/// <summary>
@@ -194,10 +192,7 @@ namespace BrariRen.Windows.Forms.Render
 
 				// render the cell
 				string cellContents = content as string;
-				Size ret = drawCell( point, size, cs, cellContents );
-
-				
-				return ret;
+				return drawCell( point, size, cs, cellContents );
 			}
 		}
 
@@ -378,9 +373,7 @@ namespace BrariRen.Windows.Forms.Render
 			}
 			
 			// Y is the current vertical position, so every cell in a row shares the same top.
-			PointF point = new PointF( x, _renderdata.PageNumber );
-			
-			return point;
+			return new PointF( x, _renderdata.PageNumber );
 		}
 		
 		/// <summary>

@@ -476,7 +476,7 @@ namespace BrariRen.Printing
                 // Metafile printing requires a CLR 1.0 build 3705 with revision 6018 or later, a
                 // CLR 1.1 build 4322 with revision 2032 or later, or any CLR at major version 2 or
                 // above.
-                bool result = (Environment.Version.Major == 1 &&
+                return (Environment.Version.Major == 1 &&
                     Environment.Version.Minor == 0 &&
                     Environment.Version.Build == 3705 &&
                     Environment.Version.Revision >= 6018) ||    //CLR 1.0, Service Pack 1 and higher
@@ -485,8 +485,6 @@ namespace BrariRen.Printing
                     Environment.Version.Build == 4322 &&
                     Environment.Version.Revision >= 2032) ||    //CLR 1.1, Service Pack 1 and higher
                     (Environment.Version.Major >= 2);           //CLR 2.0 and higher
-
-                return result;
             }
         } 
         #endregion

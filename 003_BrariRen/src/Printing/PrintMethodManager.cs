@@ -312,8 +312,7 @@ namespace BrariRen.Printing
         public IPrintMethodAdapter GetPrintMethodForControl(Control control)
         {
             Type type = control.GetType();
-            IPrintMethodAdapter printMethodAdapter = GetPrintMethodForType(type);
-            return printMethodAdapter;
+            return GetPrintMethodForType(type);
         }
 
         public IPrintMethodAdapter GetPrintMethod(Type printMethodType)
@@ -391,8 +390,7 @@ namespace BrariRen.Printing
         {
             PrintMethodOptions options = printMethodAdapter.GetSupportedOptionsForType(control.GetType());
             // The option must be present in full; a partial overlap of bits does not count.
-            bool hasPrintGroupBoxFlag = ((options & PrintMethodOptions.RequiresPrintChildren) == PrintMethodOptions.RequiresPrintChildren);
-            return hasPrintGroupBoxFlag;
+            return ((options & PrintMethodOptions.RequiresPrintChildren) == PrintMethodOptions.RequiresPrintChildren);
         }
         /// <summary>
         /// Returns true if the specific printMethodAdapter requires container callback when printing.
@@ -405,8 +403,7 @@ namespace BrariRen.Printing
             PrintMethodOptions options = printMethodAdapter.GetSupportedOptionsForType(control.GetType());
             // A container callback applies only when the adapter supports container callbacks and
             // does not also support user printing. User printing takes precedence.
-            bool hasContainerPrintCallbackFlag = ((options & PrintMethodOptions.SupportsContainerPrintCallback) > 0 && (options & PrintMethodOptions.SupportsUserPrint) <= 0);
-            return hasContainerPrintCallbackFlag;
+            return ((options & PrintMethodOptions.SupportsContainerPrintCallback) > 0 && (options & PrintMethodOptions.SupportsUserPrint) <= 0);
 
         }
         #endregion
@@ -822,8 +819,7 @@ namespace BrariRen.Printing
         {
             // The Hashtable indexer returns null for a missing key, so an unknown type gives null
             // without throwing.
-            IPrintMethodAdapter printMethod = doubleDictionary[type] as IPrintMethodAdapter;
-            return printMethod;
+            return doubleDictionary[type] as IPrintMethodAdapter;
         }
         /// <summary>
         /// Records the print method that supports the specified control's type
@@ -1140,8 +1136,7 @@ namespace BrariRen.Printing
         /// <returns></returns>
         private IPrintMethodAdapter GetPrintMethodForInterface(Type type)
         {
-            IPrintMethodAdapter printMethod = interfaceDictionary[type] as IPrintMethodAdapter;
-            return printMethod;
+            return interfaceDictionary[type] as IPrintMethodAdapter;
         }
         /// <summary>
         /// Performs lookup of print method that supports the specified type
@@ -1150,8 +1145,7 @@ namespace BrariRen.Printing
         /// <returns></returns>
         private IPrintMethodAdapter GetPrintMethodForBaseType(Type type)
         {
-            IPrintMethodAdapter printMethod = controlDictionary[type] as IPrintMethodAdapter;
-            return printMethod;
+            return controlDictionary[type] as IPrintMethodAdapter;
         }
 
         #region Event Subscription

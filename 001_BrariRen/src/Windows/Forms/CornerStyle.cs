@@ -148,8 +148,7 @@ namespace BrariRen.Windows.Forms
 			{
 				// Default means Normal corners, a default line style and zero radii, matching what
 				// the parameterless constructor builds.
-				bool result = this.CornerType == CornerType.Normal && this.lineStyle.IsDefaultLineStyle && this.borderCornerRadii == EMPTY_SIZE_STRUCTURE;
-				return result;
+				return this.CornerType == CornerType.Normal && this.lineStyle.IsDefaultLineStyle && this.borderCornerRadii == EMPTY_SIZE_STRUCTURE;
 			}
 		}
 
@@ -199,8 +198,7 @@ namespace BrariRen.Windows.Forms
 		protected bool ShouldSerializeBorderCornerRadii()
 		{
 			// Radii are written out only when not zero, which is also what Reset restores.
-			bool result = this.borderCornerRadii != EMPTY_SIZE_STRUCTURE;
-			return result;
+			return this.borderCornerRadii != EMPTY_SIZE_STRUCTURE;
 		}
 
 		/// <summary>

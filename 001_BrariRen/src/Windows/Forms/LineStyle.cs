@@ -270,9 +270,8 @@ namespace BrariRen.Windows.Forms
 			{
 				// Padding and spacing are not considered, so an instance that differs only in
 				// those still counts as default.
-				bool result = (this.color == System.Drawing.Color.Black) && (this.style == System.Drawing.Drawing2D.DashStyle.Solid) && (this.dashCap == DashCap.Flat) &&
+				return (this.color == System.Drawing.Color.Black) && (this.style == System.Drawing.Drawing2D.DashStyle.Solid) && (this.dashCap == DashCap.Flat) &&
 					(this.startCap == LineCap.Flat) && (this.endCap == LineCap.Flat) && this.visible && (this.width == 1.0f);
-				return result;
 			}
 		}
 

@@ -203,8 +203,7 @@ namespace BrariRen.Windows.Forms
 		/// </summary>
 		public static Rectangle SubtractMargins(Rectangle bounds, Margins margins)
 		{
-			Rectangle newBounds = new Rectangle(bounds.Left + margins.Left, bounds.Top + margins.Top, bounds.Width - margins.Right - margins.Left, bounds.Height - margins.Bottom - margins.Top);
-			return newBounds;
+			return new Rectangle(bounds.Left + margins.Left, bounds.Top + margins.Top, bounds.Width - margins.Right - margins.Left, bounds.Height - margins.Bottom - margins.Top);
 		}//SubtractMargins
 
 		/// <summary>

@@ -978,8 +978,7 @@ namespace BrariRen.Windows.Forms
 		/// </summary>
 		private static int Round(float x)
 		{
-			double temp = System.Math.Round(x);
-			return (int)temp;
+			return (int)System.Math.Round(x);
 		}
 
 		public Rectangle ChainPrintPage(PrintPageEventArgs e, Rectangle pageMargins)
