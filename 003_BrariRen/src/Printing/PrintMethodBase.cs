@@ -501,16 +501,16 @@ namespace BrariRen.Printing
             if ((printFlags & PrintFlags.PrintChildren) > 0)
             {
                 // A single flag enables printing both the children and the owned windows.
-                result |= 0x30L;    //PRF_CHILDREN | PRF_OWNED
+                result |= (long)(PrintFlags.PRF_CHILDREN | PrintFlags.PRF_OWNED);
             }
             if ((printFlags & PrintFlags.PrintClientArea) > 0)
             {
-                result |= 0x04L;    //PRF_CLIENT
+                result |= (long)PrintFlags.PRF_CLIENT;
 
             }
             if ((printFlags & PrintFlags.PrintParentBackground) > 0)
             {
-                result |= 0x0AL;    //PRF_NONCLIENT | PRF_ERASEBKGND
+                result |= (long)(PrintFlags.PRF_NONCLIENT | PrintFlags.PRF_ERASEBKGND);
             }
 
             return result;

@@ -1093,8 +1093,7 @@ namespace BrariRen.Windows.Forms.Design
 
 		private void cmbThickness_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
 		{
-			// Bit 0x01 is DrawItemState.Selected.
-			if (((int) e.State & 0x01) == 0x01)
+			if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
 			{
 				// Item is 'selected'.
 				ControlPaint.DrawFocusRectangle(e.Graphics, e.Bounds, Color.Black, Color.White);
@@ -1194,7 +1193,7 @@ namespace BrariRen.Windows.Forms.Design
 		private void listPredefined_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
 		{
 			// Draw the background color to reflect the selection. 
-			if (((int) e.State & 0x01) == 0x01)
+			if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
 			{
 				// Item is 'selected'.
 				ControlPaint.DrawFocusRectangle(e.Graphics, e.Bounds, Color.Black, Color.White);
@@ -1267,7 +1266,7 @@ namespace BrariRen.Windows.Forms.Design
 
 		private void cmbLineStyle_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
 		{
-			if (((int) e.State & 0x01) == 0x01)
+			if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
 			{
 				// Item is 'selected'.
 				ControlPaint.DrawFocusRectangle(e.Graphics, e.Bounds, Color.Black, Color.White);
