@@ -169,9 +169,9 @@ namespace BrariRen.Windows.Forms
 			// merged into the caller's flag.
 			if (this.activeDocument != null)
 			{
-				System.Drawing.Printing.PrintEventArgs e11 = new PrintEventArgs();
-				this.activeDocument.ChainEndPrint(e11);
-				cancel |= ((System.ComponentModel.CancelEventArgs)e11).Cancel;
+				System.Drawing.Printing.PrintEventArgs endArgs = new PrintEventArgs();
+				this.activeDocument.ChainEndPrint(endArgs);
+				cancel |= endArgs.Cancel;
 			}
 			bool advanced = false;
 			this.currentDocIndex++;
@@ -179,9 +179,9 @@ namespace BrariRen.Windows.Forms
 			{
 				this.activeDocument = this.documentCollection[this.currentDocIndex];
 				advanced = true;
-				System.Drawing.Printing.PrintEventArgs e12 = new PrintEventArgs();
-				this.activeDocument.ChainBeginPrint(this, e12);
-				cancel |= ((System.ComponentModel.CancelEventArgs)e12).Cancel;
+				System.Drawing.Printing.PrintEventArgs beginArgs = new PrintEventArgs();
+				this.activeDocument.ChainBeginPrint(this, beginArgs);
+				cancel |= beginArgs.Cancel;
 				/// When the document changes.
 				this.OnDocumentChanged(System.EventArgs.Empty);
 			}
@@ -276,7 +276,7 @@ namespace BrariRen.Windows.Forms
 		{
 			System.Drawing.Rectangle marginBounds = e.MarginBounds;
 			System.Drawing.Rectangle newBounds = System.Drawing.Rectangle.Empty;
-			bool flag = false;
+			bool sequential = false;
 			bool hasMoreToPrint = e.HasMorePages;
 			bool cancel = false;
 			this.firstDocumentOnPage = true;
@@ -287,7 +287,7 @@ namespace BrariRen.Windows.Forms
 			// here; otherwise the document still printing continues.
 			if (this.activeDocument == null)
 			{
-				this.NextDocument(ref flag, ref hasMoreToPrint, ref cancel);
+				this.NextDocument(ref sequential, ref hasMoreToPrint, ref cancel);
 				e.Cancel |= cancel;
 			}
 			base.OnPrintPage (e);
@@ -315,7 +315,7 @@ namespace BrariRen.Windows.Forms
 			// document continues next page.
 			if (e.HasMorePages == false)
 			{
-				this.NextDocument(ref flag, ref hasMoreToPrint, ref cancel);
+				this.NextDocument(ref sequential, ref hasMoreToPrint, ref cancel);
 				this.firstDocumentOnPage = false;
 				if (hasMoreToPrint)
 				{
@@ -323,7 +323,7 @@ namespace BrariRen.Windows.Forms
 					e.HasMorePages = hasMoreToPrint;
 				}
 				e.Cancel |= cancel;
-				while (flag && !e.Cancel)
+				while (sequential && !e.Cancel)
 				{
 					if (this.flowDocuments)
 					{
@@ -347,11 +347,11 @@ namespace BrariRen.Windows.Forms
 							{
 								// The flowed document overflowed, so stop for this page and let it
 								// continue on the next.
-								flag = false;
+								sequential = false;
 								continue;
 							}
 
-							this.NextDocument(ref flag, ref hasMoreToPrint, ref cancel);
+							this.NextDocument(ref sequential, ref hasMoreToPrint, ref cancel);
 							e.HasMorePages = hasMoreToPrint;
 
 							e.Cancel |= cancel;
@@ -360,13 +360,13 @@ namespace BrariRen.Windows.Forms
 
 						// No room left, so the new document starts on a fresh page.
 						e.HasMorePages = true;
-						flag = false;
+						sequential = false;
 						continue;
 					}
 
 					// Without flowing, each document starts on its own page.
 					e.HasMorePages = true;
-					flag = false;
+					sequential = false;
 					continue;
 				}
 			}

@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Collections;
 using System.Globalization;
-using Resource = BrariRen.Windows.Forms.Res;
 
 namespace BrariRen.Windows.Forms
 {
@@ -63,10 +62,7 @@ namespace BrariRen.Windows.Forms
 			}
             if (paramName != null)
 			{
-                string name = paramName;
-                string event_param = "InvalidNullArgument";
-                object[] objArray1 = new object[] { paramName };
-                throw new ArgumentNullException(name, Resource.GetString(event_param, objArray1));
+                throw new ArgumentNullException(paramName, Res.GetString(Res.InvalidNullArgument, paramName));
 			}
 			this.owner = owner;
 			this.regionStyle = regionStyle;
@@ -702,9 +698,7 @@ namespace BrariRen.Windows.Forms
 					mode = LinearGradientMode.Vertical;
 					break;
 				default:
-					string methodName = "ConvertToException";
-					object[] args = new object[] { typeof(RegionPainter).Name, FillType.ToString(CultureInfo.InvariantCulture), typeof(LinearGradientMode).Name };
-					throw new InvalidCastException(Resource.GetString(methodName, args));
+					throw new InvalidCastException(Res.GetString(Res.ConvertToException, typeof(RegionPainter).Name, FillType.ToString(CultureInfo.InvariantCulture), typeof(LinearGradientMode).Name));
 			}
 			return mode;
 		}//TranslateMode

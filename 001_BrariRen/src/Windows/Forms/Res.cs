@@ -44,20 +44,20 @@ namespace BrariRen.Windows.Forms {
         /// A null culture means the current UI culture. A missing name returns null.
         /// </summary>
         public static string GetString(System.Globalization.CultureInfo culture, string name) {
-            Res tempVar = GetInstance();
-            if ((tempVar == null)) {
+            Res instance = GetInstance();
+            if ((instance == null)) {
                 return null;
             }
 
-            return tempVar.resources.GetString(name, culture);
+            return instance.resources.GetString(name, culture);
         }
         public static string GetString(System.Globalization.CultureInfo culture, string name, params object[] args) {
-            Res tempVar = GetInstance();
-            if ((tempVar == null)) {
+            Res instance = GetInstance();
+            if ((instance == null)) {
                 return null;
             }
 
-            string val = tempVar.resources.GetString(name, culture);
+            string val = instance.resources.GetString(name, culture);
             // Format arguments use the invariant culture. Without any arguments, the raw resource
             // text is returned unformatted, so braces in it need no escaping.
             if (args != null && args.Length > 0) {
