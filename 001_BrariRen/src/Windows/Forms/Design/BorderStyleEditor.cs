@@ -32,14 +32,14 @@ namespace BrariRen.Windows.Forms.Design
                 }
                 if (wfes != null)
                 {
-                    BorderStyleEditorUI crpt = new BorderStyleEditorUI(wfes);
-                    crpt.BorderStyle = bc;
+                    BorderStyleEditorUI editorUI = new BorderStyleEditorUI(wfes);
+                    editorUI.BorderStyle = bc;
                     if (r != null)
                     {
-                        crpt.RegionStyle = r;
+                        editorUI.RegionStyle = r;
                     }
-                    DialogResult dr = crpt.ShowDialog();
-                    crpt.Dispose();
+                    DialogResult dr = editorUI.ShowDialog();
+                    editorUI.Dispose();
 
                     if (dr == DialogResult.OK)
                     {

@@ -675,7 +675,7 @@ namespace BrariRen.Windows.Forms.Design
 		/// </summary>
 		private void GetModeData()
 		{
-			this.SetUpSelecedValues();
+			this.SetUpSelectedValues();
 
 			// Select the matching dash style.
 			foreach(DashStyle d in cmbLineStyle.Items)
@@ -725,90 +725,90 @@ namespace BrariRen.Windows.Forms.Design
 		/// first key in Hashtable enumeration order wins, and that order is not defined. With no
 		/// corners or sides the defaults apply: Normal, 10x10, Black, Solid and width 1.
 		/// </summary>
-		private void SetUpSelecedValues()
+		private void SetUpSelectedValues()
 		{
-			Hashtable cornerTypes = new Hashtable();
+			Hashtable counts = new Hashtable();
 
 			// first get most common corner type.
 			CornerStyle[] corners = borderStyle.GetCorners();
 			foreach(CornerStyle corner in corners)
 			{
 				// One Hashtable is reused, and cleared, for each property counted.
-				if( cornerTypes.ContainsKey(corner.CornerType) )
+				if( counts.ContainsKey(corner.CornerType) )
 				{
-					int count = (int)cornerTypes[corner.CornerType];
-					cornerTypes[corner.CornerType] = ++count;
+					int count = (int)counts[corner.CornerType];
+					counts[corner.CornerType] = ++count;
 				}
 				else
 				{
-					cornerTypes.Add(corner.CornerType, 1);
-				}
-			}
-			
-			int highest2 = 0;
-			CornerType cornerType2 = CornerType.Normal;
-			foreach(CornerType key in cornerTypes.Keys)
-			{
-				int count = (int)cornerTypes[key];
-				if( count > highest2 )
-				{
-					highest2 = count;
-					cornerType2 = key;
-				}
-			}
-			selectedCornerStyle = cornerType2;
-
-			// then get most common corner radii.
-			cornerTypes.Clear();
-			foreach(CornerStyle corner in corners)
-			{
-				if( cornerTypes.ContainsKey(corner.BorderCornerRadii) )
-				{
-					int count = (int)cornerTypes[corner.BorderCornerRadii];
-					cornerTypes[corner.BorderCornerRadii] = ++count;
-				}
-				else
-				{
-					cornerTypes.Add(corner.BorderCornerRadii, 1);
+					counts.Add(corner.CornerType, 1);
 				}
 			}
 			
 			int highest = 0;
-			Size cornerType = new Size(10,10);
-			foreach(Size key in cornerTypes.Keys)
+			CornerType cornerType = CornerType.Normal;
+			foreach(CornerType key in counts.Keys)
 			{
-				int count = (int)cornerTypes[key];
+				int count = (int)counts[key];
 				if( count > highest )
 				{
 					highest = count;
 					cornerType = key;
 				}
 			}
-			selectedBorderCornerRadii = cornerType;
+			selectedCornerStyle = cornerType;
+
+			// then get most common corner radii.
+			counts.Clear();
+			foreach(CornerStyle corner in corners)
+			{
+				if( counts.ContainsKey(corner.BorderCornerRadii) )
+				{
+					int count = (int)counts[corner.BorderCornerRadii];
+					counts[corner.BorderCornerRadii] = ++count;
+				}
+				else
+				{
+					counts.Add(corner.BorderCornerRadii, 1);
+				}
+			}
+			
+			highest = 0;
+			Size radii = new Size(10,10);
+			foreach(Size key in counts.Keys)
+			{
+				int count = (int)counts[key];
+				if( count > highest )
+				{
+					highest = count;
+					radii = key;
+				}
+			}
+			selectedBorderCornerRadii = radii;
 
 			// next get the line styles in use.
 			LineStyle[] sides = borderStyle.GetSides();
 
 			// first count of each color to see which is the most common.	
-			cornerTypes.Clear();
+			counts.Clear();
 			foreach(LineStyle side in sides)
 			{
-				if( cornerTypes.ContainsKey(side.Color) )
+				if( counts.ContainsKey(side.Color) )
 				{
-					int count = (int)cornerTypes[side.Color];
-					cornerTypes[side.Color] = ++count;
+					int count = (int)counts[side.Color];
+					counts[side.Color] = ++count;
 				}
 				else
 				{
-					cornerTypes.Add(side.Color, 1);
+					counts.Add(side.Color, 1);
 				}
 			}
 			
 			highest = 0;
 			Color color = Color.Black;
-			foreach(Color key in cornerTypes.Keys)
+			foreach(Color key in counts.Keys)
 			{
-				int count = (int)cornerTypes[key];
+				int count = (int)counts[key];
 				if( count > highest )
 				{
 					highest = count;
@@ -818,25 +818,25 @@ namespace BrariRen.Windows.Forms.Design
 			selectedColor = color;
 
 			// then count of each dash style to see which is the most common.			
-			cornerTypes.Clear();
+			counts.Clear();
 			foreach(LineStyle side in sides)
 			{
-				if( cornerTypes.ContainsKey(side.Style) )
+				if( counts.ContainsKey(side.Style) )
 				{
-					int count = (int)cornerTypes[side.Style];
-					cornerTypes[side.Style] = ++count;
+					int count = (int)counts[side.Style];
+					counts[side.Style] = ++count;
 				}
 				else
 				{
-					cornerTypes.Add(side.Style, 1);
+					counts.Add(side.Style, 1);
 				}
 			}
 			
 			highest = 0;
 			DashStyle dashstyle = DashStyle.Solid;
-			foreach(DashStyle key in cornerTypes.Keys)
+			foreach(DashStyle key in counts.Keys)
 			{
-				int count = (int)cornerTypes[key];
+				int count = (int)counts[key];
 				if( count > highest )
 				{
 					highest = count;
@@ -846,25 +846,25 @@ namespace BrariRen.Windows.Forms.Design
 			selectedDashStyle = dashstyle;
 
 			// then count of each width to see which is the most common.
-			cornerTypes.Clear();
+			counts.Clear();
 			foreach(LineStyle side in sides)
 			{
-				if( cornerTypes.ContainsKey(side.Width) )
+				if( counts.ContainsKey(side.Width) )
 				{
-					int count = (int)cornerTypes[side.Width];
-					cornerTypes[side.Width] = ++count;
+					int count = (int)counts[side.Width];
+					counts[side.Width] = ++count;
 				}
 				else
 				{
-					cornerTypes.Add(side.Width, 1);
+					counts.Add(side.Width, 1);
 				}
 			}
 			
 			highest = 0;
 			float width = 1;
-			foreach(float key in cornerTypes.Keys)
+			foreach(float key in counts.Keys)
 			{
-				int count = (int)cornerTypes[key];
+				int count = (int)counts[key];
 				if( count > highest )
 				{
 					highest = count;
@@ -1011,8 +1011,7 @@ namespace BrariRen.Windows.Forms.Design
 
 			foreach(float fl in floats )
 			{
-				float flo = (float)fl;
-				cmbThickness.Items.Add (flo);					
+				cmbThickness.Items.Add (fl);
 			}
 
 			cmbThickness.SelectedIndex = 0;
@@ -1243,7 +1242,7 @@ namespace BrariRen.Windows.Forms.Design
 				// Shows the preset's visible sides and corners on the toggle buttons.
 				UpdateCheckBoxes();
 
-				this.SetUpSelecedValues();
+				this.SetUpSelectedValues();
 				// Not muted, so the combo changes it makes run their handlers and write the same
 				// values back.
 				this.GetModeData();
