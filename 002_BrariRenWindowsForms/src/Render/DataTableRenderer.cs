@@ -29,7 +29,7 @@ namespace BrariRen.Windows.Forms.Render
 		private RowStyle _currentRowStyle;
 		private int _currentRow;
 		private int _startRow;
-		private int _pageNumber;
+		private int _usedHeight;
 		private Rectangle _bounds;
 
 		#endregion
@@ -82,10 +82,10 @@ namespace BrariRen.Windows.Forms.Render
 		/// <summary>
 		/// The height of the table drawn so far on this page: the vertical offset inside Bounds.
 		/// </summary>
-		public int PageNumber
+		public int UsedHeight
 		{
-			get { return _pageNumber; }
-			set { _pageNumber = value; }
+			get { return _usedHeight; }
+			set { _usedHeight = value; }
 		}
 
 		/// <summary>
@@ -160,14 +160,14 @@ namespace BrariRen.Windows.Forms.Render
 			return Convert.ToString( value, CultureInfo.CurrentCulture );
 		}
 
-		private DataTableRenderer2 CreateCells( Graphics g )
+		private DataTableRenderUI CreateCells( Graphics g )
 		{
-			DataTableRenderer2 cells = new DataTableRenderer2( _data, _tablestyle, this );
+			DataTableRenderUI cells = new DataTableRenderUI( _data, _tablestyle, this );
 			cells.Canvas = g;
 			return cells;
 		}
 
-		private int RowHeight( DataTableRenderer2 cells, RowStyle rowStyle )
+		private int RowHeight( DataTableRenderUI cells, RowStyle rowStyle )
 		{
 			int height = 0;
 			for( int col = 0; col < ColumnCount; col++ )
@@ -188,7 +188,7 @@ namespace BrariRen.Windows.Forms.Render
 		/// </summary>
 		public Size Measure( Graphics g )
 		{
-			DataTableRenderer2 cells = CreateCells( g );
+			DataTableRenderUI cells = CreateCells( g );
 			BorderStyle border = _tablestyle.BorderStyle;
 			int width = (int)border.LeftLine.GetOffset() + (int)border.RightLine.GetOffset();
 			for( int col = 0; col < ColumnCount; col++ )
@@ -213,10 +213,10 @@ namespace BrariRen.Windows.Forms.Render
 		public void Draw( Graphics g, Rectangle page, Rectangle margins, out Rectangle rectangleUsed, out bool hasMorePages )
 		{
 			_bounds = margins;
-			_pageNumber = 0;
+			_usedHeight = 0;
 			int bottomBorder = (int)_tablestyle.BorderStyle.BottomLine.GetOffset();
 
-			DataTableRenderer2 cells = CreateCells( g );
+			DataTableRenderUI cells = CreateCells( g );
 			cells.BeginTable();
 			// The header opens the page.
 			cells.BeginRow( _currentRow, 0 );
@@ -237,21 +237,21 @@ namespace BrariRen.Windows.Forms.Render
 					continue;
 
 				int height = RowHeight( cells, rowStyle );
-				if( _pageNumber + height + bottomBorder > _bounds.Height )
+				if( _usedHeight + height + bottomBorder > _bounds.Height )
 					break;
 
 				for( int col = 0; col < ColumnCount; col++ )
 					cells.DrawCell( false, rowStyle, col, CellText( _currentRow, col ) );
-				_pageNumber += height;
+				_usedHeight += height;
 				cells.EndRow( _currentRow, rowOnPage );
 				rowOnPage++;
 			}
 
 			hasMorePages = _currentRow < RowCount;
 			if( !hasMorePages )
-				_bounds.Height = Math.Min( _bounds.Height, _pageNumber + bottomBorder );
+				_bounds.Height = Math.Min( _bounds.Height, _usedHeight + bottomBorder );
 			// When neither the header nor a row fitted, nothing is drawn on this page.
-			if( rowOnPage > 0 || !hasMorePages || (!FirstRowStyle().Hidden && _pageNumber < _bounds.Height) )
+			if( rowOnPage > 0 || !hasMorePages || (!FirstRowStyle().Hidden && _usedHeight < _bounds.Height) )
 				cells.EndTable();
 			rectangleUsed = _bounds;
 		}

@@ -11,7 +11,7 @@ namespace BrariRen.Windows.Forms.Render
 	/// Renders the contents of a DataTable or DataView as a table, using the members provided by
 	/// <c>TableRenderUI</c>.
 	/// </summary>
-	internal class DataTableRenderer2 : TableRenderUI
+	internal class DataTableRenderUI : TableRenderUI
 	{
 		#region Member Variables
 		
@@ -28,12 +28,12 @@ namespace BrariRen.Windows.Forms.Render
 		
 		#region Constructor(s)
 		/// <summary>
-		/// Creates a new instance of <c>DataTableRenderer2</c> with the specified data and parameters.
+		/// Creates a new instance of <c>DataTableRenderUI</c> with the specified data and parameters.
 		/// </summary>
 		/// <param name="data">The data source, which must be a DataTable or DataView.</param>
 		/// <param name="tableStyle">The table style to use when rendering.</param>
 		/// <param name="renderdata">The context-specific rendering information.</param>
-		public DataTableRenderer2( object data, TableStyle tableStyle, DataTableRenderer renderdata ) : base( tableStyle )
+		public DataTableRenderUI( object data, TableStyle tableStyle, DataTableRenderer renderdata ) : base( tableStyle )
 		{
 			_data = data;
 			_renderdata = renderdata;
@@ -55,7 +55,7 @@ namespace BrariRen.Windows.Forms.Render
 			if( currentrowonpage == 0 )
 			{
 				// ''+ offset the header with the top line border style
-				_renderdata.PageNumber += (int)_renderdata.TableStyle.BorderStyle.TopLine.GetOffset();
+				_renderdata.UsedHeight += (int)_renderdata.TableStyle.BorderStyle.TopLine.GetOffset();
 				
 				// ''+ determine the row height
 				int nRowHeight = 0;
@@ -78,7 +78,7 @@ namespace BrariRen.Windows.Forms.Render
 					}
 
 					// check to see if the cell will fit on the page (not using the heights of the footer / others)
-					if( _renderdata.PageNumber + nRowHeight < _renderdata.Bounds.Height )
+					if( _renderdata.UsedHeight + nRowHeight < _renderdata.Bounds.Height )
 					{
 						// ## begin rendering the row
 						#region Main Loop
@@ -109,7 +109,7 @@ namespace BrariRen.Windows.Forms.Render
 					
 					// Advances the vertical position past the header so the first data row draws
 					// beneath it.
-					_renderdata.PageNumber += nRowHeight;
+					_renderdata.UsedHeight += nRowHeight;
 				}
 			}
 		}
@@ -227,9 +227,9 @@ namespace BrariRen.Windows.Forms.Render
 				}
 				
 				int totalHeight = (int)_renderdata.TableStyle.BorderStyle.BottomLine.GetOffset();
-				// PageNumber already holds the used height, so adding the bottom border gives the
+				// UsedHeight already holds the height drawn, so adding the bottom border gives the
 				// box height.
-				totalHeight += _renderdata.PageNumber;
+				totalHeight += _renderdata.UsedHeight;
 				
 				// make sure we don't go over
 				if( totalWidth > _renderdata.Bounds.Width ) totalWidth = _renderdata.Bounds.Width;
@@ -373,7 +373,7 @@ namespace BrariRen.Windows.Forms.Render
 			}
 			
 			// Y is the current vertical position, so every cell in a row shares the same top.
-			return new PointF( x, _renderdata.PageNumber );
+			return new PointF( x, _renderdata.UsedHeight );
 		}
 		
 		/// <summary>
