@@ -29,7 +29,7 @@ namespace BrariRen.Windows.Forms
 		/// <summary>
 		/// Created per print run or per Measure; its DataChanged event drives the BeginRow event.
 		/// </summary>
-		private Render.DataTableRenderer dt = null;
+		private Render.DataTableRenderer renderer = null;
 		private TableStyle _style = new TableStyle();
 		/// <summary>
 		/// True means the next page must rebuild the renderer and start from the first row.
@@ -128,10 +128,10 @@ namespace BrariRen.Windows.Forms
 		{
 			// Measure builds a fresh renderer and clears reset, so a print run that follows reuses
 			// it instead of starting over.
-			dt					= new Render.DataTableRenderer(this._dataSource, this._style);
-			dt.DataChanged		+= new Render.DataTableRenderer.DataChangedHandler(this.OnBeginRow);
+			renderer					= new Render.DataTableRenderer(this._dataSource, this._style);
+			renderer.DataChanged		+= new Render.DataTableRenderer.DataChangedHandler(this.OnBeginRow);
 			this.reset			= false;
-			return dt.Measure( g );
+			return renderer.Measure( g );
 		}
 
 		/// <summary>
@@ -142,15 +142,15 @@ namespace BrariRen.Windows.Forms
 		{
 			// A null renderer forces a rebuild even when the caller asks to continue, so a first
 			// call with reset false still works.
-			if( reset || dt == null )
+			if( reset || renderer == null )
 			{
-				dt					= new Render.DataTableRenderer(this._dataSource, this._style);
-				dt.DataChanged		+= new Render.DataTableRenderer.DataChangedHandler(this.OnBeginRow);
+				renderer					= new Render.DataTableRenderer(this._dataSource, this._style);
+				renderer.DataChanged		+= new Render.DataTableRenderer.DataChangedHandler(this.OnBeginRow);
 				this.reset			= false;
 			}
 
 			// Continues from where the previous call stopped unless the renderer was just rebuilt.
-			dt.Draw(g, page, margins, out rectangleUsed, out hasMorePages);
+			renderer.Draw(g, page, margins, out rectangleUsed, out hasMorePages);
 
 			// Print Trial Version
 			GraphicsState gs		= g.Save();
@@ -209,15 +209,15 @@ namespace BrariRen.Windows.Forms
 		public virtual void OnBeginRow()
 		{
 			// Row values are read from the renderer that raised the event, so this is only valid
-			// while dt is set.
-			BeginRowEventArgs e	= new BeginRowEventArgs(this, dt.CurrentRow, dt.StartRow, dt.CurrentRowStyle);
+			// while renderer is set.
+			BeginRowEventArgs e	= new BeginRowEventArgs(this, renderer.CurrentRow, renderer.StartRow, renderer.CurrentRowStyle);
 			
 			if( this.BeginRow != null )
 				this.BeginRow( e );
 
 			// Handlers may swap the row style in the event args; whatever they leave is used to
 			// draw the row.
-			dt.CurrentRowStyle	= e.RowStyle;
+			renderer.CurrentRowStyle	= e.RowStyle;
 		}
 
 		public override Rectangle ChainPrintPage(PrintPageEventArgs e, Rectangle r)

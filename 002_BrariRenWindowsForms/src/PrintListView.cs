@@ -43,7 +43,7 @@ namespace BrariRen.Windows.Forms
 		#endregion
 		#region Public properties
 
-		private Render.ListViewRenderer	pla			= null;
+		private Render.ListViewRenderer	renderer			= null;
 		private TableStyle				_style		= new TableStyle();
 		private System.Windows.Forms.ListView _list	= null;
 		/// <summary>
@@ -160,10 +160,10 @@ namespace BrariRen.Windows.Forms
 			// Creates the renderer with reset so members that need it work before the first print.
 			get
 			{
-				if( this.pla == null )
+				if( this.renderer == null )
 					this.GenerateTablePrinter( true );
 
-				return this.pla;
+				return this.renderer;
 			}
 		}
 
@@ -379,7 +379,7 @@ namespace BrariRen.Windows.Forms
 			{
 				// The renderer is built before the style is regenerated; the style is attached to
 				// it again at the end.
-				this.pla				= new Render.ListViewRenderer(this._list, this._style, new Render.DataTableRenderer.DataChangedHandler(OnBeginRow) );
+				this.renderer				= new Render.ListViewRenderer(this._list, this._style, new Render.DataTableRenderer.DataChangedHandler(OnBeginRow) );
 									
 				if( !this.CustomStyle )
 					this.CreateStyleForListView();
@@ -389,7 +389,7 @@ namespace BrariRen.Windows.Forms
 				if( this.CustomStyle && !this.CustomColumnWidths )
 				{
 					this._style.Columns.Clear();
-					int[] columnsToRender = this.pla.GetColumnOrder(this._list, true);
+					int[] columnsToRender = this.renderer.GetColumnOrder(this._list, true);
 					System.Windows.Forms.ColumnHeader ch;
 					foreach(int colIndex in columnsToRender)
 					{
@@ -399,7 +399,7 @@ namespace BrariRen.Windows.Forms
 					}
 				}
 			}
-			else if( !reset && this.pla == null )
+			else if( !reset && this.renderer == null )
 			{
 				// Can't call reset == false w/o the base object being initialized first.
 				throw new System.ArgumentException("Reset must be set true the first time Draw is called.", "reset");
@@ -407,7 +407,7 @@ namespace BrariRen.Windows.Forms
 			
 			// Attaches the style here because CreateStyleForListView may have replaced the style
 			// object after the renderer was built.
-			this.pla.TableStyle		= this._style;
+			this.renderer.TableStyle		= this._style;
 		}
 
 		/// <summary>
@@ -441,7 +441,7 @@ namespace BrariRen.Windows.Forms
 			if( this._list != null )
 			{
 				// Now that the style exists, create the renderer.
-				this.pla		= new Render.ListViewRenderer(this._list, this._style, new Render.DataTableRenderer.DataChangedHandler(OnBeginRow) );
+				this.renderer		= new Render.ListViewRenderer(this._list, this._style, new Render.DataTableRenderer.DataChangedHandler(OnBeginRow) );
 			}
 
 			this.isDesignTime						= false;
