@@ -35,7 +35,7 @@ namespace BrariRen.Windows.Forms
                 // 12. Math.Round rounds halves to even, so a width of 5 adds 2, not 3.
                 Point result = new Point(fLogicalRectangle.Location.X,
                     fLogicalRectangle.Location.Y);
-                result.Y += (int)Math.Round((double)(fBorderStyle.TopLine.Width / 2f));
+                result.Y += (int)Math.Round(fBorderStyle.TopLine.Width / 2f);
 
                 return result;
             }
@@ -51,8 +51,8 @@ namespace BrariRen.Windows.Forms
                 // The float versions keep the exact half width with no rounding; a top width of 3
                 // at Y 10 gives 11.5.
                 PointF result = new PointF(fLogicalRectangle.Location.X,
-                    (float)fLogicalRectangle.Location.Y);
-                result.Y += ((float)fBorderStyle.TopLine.Width / 2);
+                    fLogicalRectangle.Location.Y);
+                result.Y += (fBorderStyle.TopLine.Width / 2);
 
                 return result;
             }
@@ -72,7 +72,7 @@ namespace BrariRen.Windows.Forms
                     + fLogicalRectangle.Width - 1, fLogicalRectangle.Location.Y);
 
 
-                result.Y += (int)Math.Round((double)(fBorderStyle.TopLine.Width / 2f));
+                result.Y += (int)Math.Round(fBorderStyle.TopLine.Width / 2f);
 
                 return result;
             }
@@ -86,9 +86,9 @@ namespace BrariRen.Windows.Forms
             get
             {
                 PointF result = new PointF(fLogicalRectangle.Location.X
-                    + fLogicalRectangle.Width, (float)fLogicalRectangle.Location.Y);
+                    + fLogicalRectangle.Width, fLogicalRectangle.Location.Y);
 
-                result.Y += ((float)fBorderStyle.TopLine.Width / 2);
+                result.Y += (fBorderStyle.TopLine.Width / 2);
 
                 return result;
             }
@@ -103,7 +103,7 @@ namespace BrariRen.Windows.Forms
             {
                 Point result = new Point(fLogicalRectangle.Location.X,
                     fLogicalRectangle.Location.Y);
-                result.X += (int)Math.Round((double)(fBorderStyle.LeftLine.Width / 2f));
+                result.X += (int)Math.Round(fBorderStyle.LeftLine.Width / 2f);
 
                 return result;
             }
@@ -117,8 +117,8 @@ namespace BrariRen.Windows.Forms
             get
             {
                 PointF result = new PointF(fLogicalRectangle.Location.X,
-                    (float)fLogicalRectangle.Location.Y);
-                result.X += (float)fBorderStyle.LeftLine.Width / 2;
+                    fLogicalRectangle.Location.Y);
+                result.X += fBorderStyle.LeftLine.Width / 2;
 
                 return result;
             }
@@ -133,7 +133,7 @@ namespace BrariRen.Windows.Forms
             {
                 Point result = new Point(fLogicalRectangle.Location.X,
                     fLogicalRectangle.Location.Y + fLogicalRectangle.Height - 1);
-                result.X += (int)Math.Round((double)(fBorderStyle.LeftLine.Width / 2f));
+                result.X += (int)Math.Round(fBorderStyle.LeftLine.Width / 2f);
 
                 return result;
             }
@@ -147,8 +147,8 @@ namespace BrariRen.Windows.Forms
             get
             {
                 PointF result = new PointF(fLogicalRectangle.Location.X,
-                    (float)(fLogicalRectangle.Location.Y + fLogicalRectangle.Height));
-                result.X += ((float)fBorderStyle.LeftLine.Width / 2);
+                    fLogicalRectangle.Location.Y + fLogicalRectangle.Height);
+                result.X += (fBorderStyle.LeftLine.Width / 2);
 
                 return result;
             }
@@ -165,7 +165,7 @@ namespace BrariRen.Windows.Forms
                     fLogicalRectangle.Width - 1, fLogicalRectangle.Location.Y);
                 // The right and bottom lines move back inward, so the half width is subtracted.
                 // For example, with right edge 99 and width 2, X becomes 98.
-                result.X -= (int)Math.Round((double)(fBorderStyle.RightLine.Width / 2f));
+                result.X -= (int)Math.Round(fBorderStyle.RightLine.Width / 2f);
 
                 return result;
             }
@@ -179,8 +179,8 @@ namespace BrariRen.Windows.Forms
             get
             {
                 PointF result = new PointF(fLogicalRectangle.Location.X +
-                    (float)fLogicalRectangle.Width, (float)fLogicalRectangle.Location.Y);
-                result.X -= ((float)fBorderStyle.RightLine.Width / 2);
+                    (float)fLogicalRectangle.Width, fLogicalRectangle.Location.Y);
+                result.X -= (fBorderStyle.RightLine.Width / 2);
 
                 return result;
             }
@@ -196,7 +196,7 @@ namespace BrariRen.Windows.Forms
                 Point result = new Point(fLogicalRectangle.Location.X
                     + fLogicalRectangle.Width - 1, fLogicalRectangle.Location.Y
                     + fLogicalRectangle.Height - 1);
-                result.X -= (int)Math.Round((double)(fBorderStyle.RightLine.Width / 2f));
+                result.X -= (int)Math.Round(fBorderStyle.RightLine.Width / 2f);
 
                 return result;
             }
@@ -210,9 +210,9 @@ namespace BrariRen.Windows.Forms
             get
             {
                 PointF result = new PointF(fLogicalRectangle.Location.X
-                    + (float)fLogicalRectangle.Width, (float)(fLogicalRectangle.Location.Y
-                    + fLogicalRectangle.Height));
-                result.X -= ((float)fBorderStyle.RightLine.Width / 2);
+                    + (float)fLogicalRectangle.Width, fLogicalRectangle.Location.Y
+                    + fLogicalRectangle.Height);
+                result.X -= (fBorderStyle.RightLine.Width / 2);
 
                 return result;
             }
@@ -228,7 +228,7 @@ namespace BrariRen.Windows.Forms
             {
                 Point result = new Point(fLogicalRectangle.Location.X,
                     fLogicalRectangle.Location.Y + fLogicalRectangle.Height - 1);
-                result.Y -= (int)Math.Round((double)(fBorderStyle.BottomLine.Width / 2f));
+                result.Y -= (int)Math.Round(fBorderStyle.BottomLine.Width / 2f);
 
                 return result;
             }
@@ -242,8 +242,8 @@ namespace BrariRen.Windows.Forms
             get
             {
                 PointF result = new PointF(fLogicalRectangle.Location.X,
-                    (float)(fLogicalRectangle.Location.Y + fLogicalRectangle.Height));
-                result.Y -= ((float)fBorderStyle.BottomLine.Width / 2);
+                    fLogicalRectangle.Location.Y + fLogicalRectangle.Height);
+                result.Y -= (fBorderStyle.BottomLine.Width / 2);
 
                 return result;
             }
@@ -259,7 +259,7 @@ namespace BrariRen.Windows.Forms
                 Point result = new Point(fLogicalRectangle.Location.X
                     + fLogicalRectangle.Width - 1, fLogicalRectangle.Location.Y
                     + fLogicalRectangle.Height - 1);
-                result.Y -= (int)Math.Round((double)(fBorderStyle.BottomLine.Width / 2f));
+                result.Y -= (int)Math.Round(fBorderStyle.BottomLine.Width / 2f);
 
                 return result;
             }
@@ -273,9 +273,9 @@ namespace BrariRen.Windows.Forms
             get
             {
                 PointF result = new PointF(fLogicalRectangle.Location.X
-                    + (float)fLogicalRectangle.Width, (float)(fLogicalRectangle.Location.Y
-                    + fLogicalRectangle.Height));
-                result.Y -= ((float)fBorderStyle.BottomLine.Width / 2);
+                    + (float)fLogicalRectangle.Width, fLogicalRectangle.Location.Y
+                    + fLogicalRectangle.Height);
+                result.Y -= (fBorderStyle.BottomLine.Width / 2);
 
                 return result;
             }

@@ -53,13 +53,13 @@ namespace BrariRen.Windows.Forms.Design
                 ConstructorInfo info = typeof(RowStyle).GetConstructor(new Type[] { typeof(CellStyle), typeof(BorderStyle), typeof(CellStyle[]), typeof(CellStyleMapping[]) });
                 // The collections are copied into arrays to match the array parameters. A count of
                 // zero gives empty arrays, not null.
-                CellStyle[] styles = new CellStyle[(uint)style.CellStyles.Count];
+                CellStyle[] styles = new CellStyle[style.CellStyles.Count];
                 for (int i = 0; i < style.CellStyles.Count; i++)
                 {
                     styles[i] = style.CellStyles[i];
                 }
 
-                CellStyleMapping[] mappings = new CellStyleMapping[(uint)style.CellStyleMappings.Count];
+                CellStyleMapping[] mappings = new CellStyleMapping[style.CellStyleMappings.Count];
                 for (int i = 0; i < style.CellStyleMappings.Count; i++)
                 {
                     mappings[i] = style.CellStyleMappings[i];
