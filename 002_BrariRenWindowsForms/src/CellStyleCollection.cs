@@ -110,7 +110,7 @@ namespace BrariRen.Windows.Forms
 		/// <param name="index">The index to use to begin the copy.</param>
         public void CopyTo( CellStyle[] array, Int32 index )
         {
-            ((ICollection)List).CopyTo( array, index );
+            List.CopyTo( array, index );
         }
 		/// <summary>
 		/// Gets the index of the given <c>CellStyle</c> object.

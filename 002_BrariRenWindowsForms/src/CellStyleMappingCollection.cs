@@ -68,7 +68,7 @@ namespace BrariRen.Windows.Forms
 		/// into.</param>
         public void CopyTo( CellStyleMapping[] array, Int32 index )
         {
-            ((ICollection)List).CopyTo( array, index );
+            List.CopyTo( array, index );
         }
 		/// <summary>
 		/// Determines the index of the underlying list object to which this mapping belongs.

@@ -37,7 +37,7 @@ namespace BrariRen.Printing
 
         public void CopyTo(IChainedDocument[] array, int index)
         {
-            ((ICollection)(List)).CopyTo(array, index);
+            List.CopyTo(array, index);
         }
 
         public int IndexOf(IChainedDocument chainedDocument)

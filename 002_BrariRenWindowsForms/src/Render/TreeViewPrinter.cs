@@ -110,7 +110,7 @@ namespace BrariRen.Windows.Forms.Render
 		{
 			if( PrintedRoots.Contains( node ) )
 				return PrintedRoots;
-			return node.Parent != null ? (IList)node.Parent.Nodes : _tree.Nodes;
+			return node.Parent != null ? node.Parent.Nodes : _tree.Nodes;
 		}
 
 		/// <summary>
