@@ -58,7 +58,7 @@ namespace BrariRen.Windows.Forms.Design {
         System.Windows.Forms.Panel panelRHS;
         System.Windows.Forms.Splitter splitter1;
         System.Windows.Forms.Panel panelLHS;
-        private ArrayList getTableStyleList;
+        private ArrayList defaultTableStyles;
 
 		public TableStyleEditorUI() {
 			this.InitialiseForm();
@@ -88,7 +88,7 @@ namespace BrariRen.Windows.Forms.Design {
         /// </summary>
         private void InitialiseForm() {
             InitializeComponent();
-            this.getTableStyleList = this.GetDefaultTableStyles();
+            this.defaultTableStyles = this.GetDefaultTableStyles();
             this.InitialiseStyleList();
             this.lstStyles.SelectedIndex = -1;
         }
@@ -466,7 +466,7 @@ namespace BrariRen.Windows.Forms.Design {
 
         private void InitialiseStyleList()  {
             this.lstStyles.Items.Clear();
-            foreach (TableStyle item in this.getTableStyleList) {
+            foreach (TableStyle item in this.defaultTableStyles) {
                 this.lstStyles.Items.Add(item);
             }
         }
@@ -490,8 +490,7 @@ namespace BrariRen.Windows.Forms.Design {
         private void RenderTable() {
             this.UpdateData();
             Graphics previewPanel = this.panelPreview.CreateGraphics();
-            Bitmap tempImage = this.GetPreviewImage();
-            previewPanel.DrawImage(tempImage, 0, 0);
+            previewPanel.DrawImage(this.GetPreviewImage(), 0, 0);
 
             previewPanel.Dispose();
             this.UpdateTitle();
