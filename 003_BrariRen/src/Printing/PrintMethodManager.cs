@@ -766,7 +766,7 @@ namespace BrariRen.Printing
         {
             // All three tables are rebuilt from scratch, which also discards every cached result
             // from GetPrintMethodForType.
-            doubleDictionary = new Hashtable();
+            directDictionary = new Hashtable();
             controlDictionary = new Hashtable();
             interfaceDictionary = new Hashtable();
 
@@ -819,7 +819,7 @@ namespace BrariRen.Printing
         {
             // The Hashtable indexer returns null for a missing key, so an unknown type gives null
             // without throwing.
-            return doubleDictionary[type] as IPrintMethodAdapter;
+            return directDictionary[type] as IPrintMethodAdapter;
         }
         /// <summary>
         /// Records the print method that supports the specified control's type
@@ -836,9 +836,9 @@ namespace BrariRen.Printing
         {
             // The first recorded adapter for a type is kept. Later entries for the same type are
             // ignored.
-            if (!doubleDictionary.ContainsKey(type))
+            if (!directDictionary.ContainsKey(type))
             {
-                doubleDictionary.Add(type, printMethodAdapter);
+                directDictionary.Add(type, printMethodAdapter);
             }
         }
         /// <summary>
@@ -1195,7 +1195,7 @@ namespace BrariRen.Printing
         {
             // Removing a type drops only that exact key. Cached derived types that resolved
             // through it keep their adapter until the next full rebuild.
-            doubleDictionary.Remove(e.SupportedType);
+            directDictionary.Remove(e.SupportedType);
             interfaceDictionary.Remove(e.SupportedType);
             controlDictionary.Remove(e.SupportedType);
         }
@@ -1258,9 +1258,9 @@ namespace BrariRen.Printing
         /// </summary>
         ArrayList printMethodAdapters;
         /// <summary>
-        /// Collection of types and their supported print method adapter
+        /// Types already resolved to their print method adapter, directly or through an interface or base type
         /// </summary>
-        Hashtable doubleDictionary;
+        Hashtable directDictionary;
         /// <summary>
         /// Collection of types and their supported print method adapter
         /// </summary>
