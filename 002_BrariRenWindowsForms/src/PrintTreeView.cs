@@ -55,10 +55,10 @@ namespace BrariRen.Windows.Forms
 				this._tree	= value;
 				// Assigning a tree replaces the printer; the root nodes and auto-detect setting
 				// made earlier move to the new one.
-				Render.TreeViewPrinter placeholder = this.printer;
+				Render.TreeViewPrinter previousPrinter = this.printer;
 				this.printer= new Render.TreeViewPrinter( this._tree, this._expand);
-				this.printer.AutoDetectRootNodes = placeholder.AutoDetectRootNodes;
-				this.printer.RootNodes.AddRange( placeholder.RootNodes );
+				this.printer.AutoDetectRootNodes = previousPrinter.AutoDetectRootNodes;
+				this.printer.RootNodes.AddRange( previousPrinter.RootNodes );
 			}
 			get
 			{
