@@ -59,21 +59,20 @@ namespace BrariRen.Windows.Forms.Design
             {
                 if (context.Instance.GetType().GetProperties()[i].Name == "ContextInstance")
                 {
-                    object dgv = context.Instance.GetType().GetProperties()[i].GetValue(context.Instance, null);
+                    object contextInstance = context.Instance.GetType().GetProperties()[i].GetValue(context.Instance, null);
                     // With no context instance, the list holds only "(default)".
-                    if (dgv == null)
+                    if (contextInstance == null)
                     {
                         break;
                     }
-                    for (int j = 0; j < dgv.GetType().GetProperties().Length; j++)
+                    for (int j = 0; j < contextInstance.GetType().GetProperties().Length; j++)
                     {
-                        string name = dgv.GetType().GetProperties()[j].Name;
                         // Only the first property whose declared type is exactly
                         // CellStyleCollection is read; derived or interface-typed properties do
                         // not match.
-                        if (dgv.GetType().GetProperties()[j].PropertyType == typeof(CellStyleCollection))
+                        if (contextInstance.GetType().GetProperties()[j].PropertyType == typeof(CellStyleCollection))
                         {
-                            CellStyleCollection collection = dgv.GetType().GetProperties()[j].GetValue(dgv, null) as CellStyleCollection;
+                            CellStyleCollection collection = contextInstance.GetType().GetProperties()[j].GetValue(contextInstance, null) as CellStyleCollection;
                             if (collection == null)
                             {
                                 break;
