@@ -325,7 +325,6 @@ namespace BrariRen.Windows.Forms.Render
 				// origin into page coordinates.
 				rect.Offset( _renderdata.Bounds.Location );
 
-				RectangleF outerbounds = new RectangleF( _renderdata.Bounds.Location, _renderdata.Bounds.Size );
 				// The background is filled before the borders and text so that both are drawn on
 				// top of it.
 				_graphics.FillRectangle( backBrush, rect );

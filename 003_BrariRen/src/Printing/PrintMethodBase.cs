@@ -803,8 +803,6 @@ namespace BrariRen.Printing
         {
             Bitmap targetBitmap = null;
             Graphics memoryGraphics = null;
-
-            IntPtr tempHdc = IntPtr.Zero;
             
             try
             {

@@ -117,7 +117,6 @@ namespace BrariRen.Printing
             bool printMethodApplied = false;
             IntPtr hdc = System.IntPtr.Zero;
             Graphics tempg = null;
-            IntPtr resetFlags = System.IntPtr.Zero;
             Metafile m = null;
             Graphics cGraphics = null;
 
@@ -541,7 +540,6 @@ namespace BrariRen.Printing
             bool printMethodApplied = false;
             IntPtr hdc = System.IntPtr.Zero;
             Graphics tempg = null;
-            IntPtr resetFlags = System.IntPtr.Zero;
             Metafile m = null;
             Graphics cGraphics = null;
 
@@ -855,7 +853,6 @@ namespace BrariRen.Printing
             bool printMethodApplied = false;
             IntPtr hdc = System.IntPtr.Zero;
             Graphics tempg = null;
-            IntPtr resetFlags = System.IntPtr.Zero;
             Metafile m = null;
             bool isHandled = false;
             BrariRen.Windows.Forms.ContainerPrinter.PreDrawArgs preDrawArgs;
@@ -1002,7 +999,6 @@ namespace BrariRen.Printing
             bool printMethodApplied = false;
             IntPtr hdc = System.IntPtr.Zero;
             Graphics tempg = null;
-            IntPtr resetFlags = System.IntPtr.Zero;
             Metafile m = null;
             Graphics cGraphics = null;
             try
